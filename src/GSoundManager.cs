@@ -43,9 +43,9 @@ public class GSoundManager : GSingletonMono<GSoundManager>
 
 	// SFX 추가
 	public GSound	Add(string	strResID,			// 리소스 ID
-						bool 	IsLoop, 			// 루핑?
-						Transform	tmParent,		// 부모 위치
-						float 	fDelay				// 딜레이
+						bool 	IsLoop = false, 			// 루핑?
+						Transform	tmParent = null,		// 부모 위치
+						float 	fDelay = 0f				// 딜레이
 						)
 	{
 		if (string.IsNullOrEmpty(strResID))

@@ -26,6 +26,7 @@ public class LJAdsManager : GSingletonMono< LJAdsManager >
 
 
 	public delegate void funcShowAd(bool error, int nRewardQty);
+	public enum E_TYPE { Revive = 1 }
 
 	/// <summary>
 	/// Number of rotated networks; m_nSel modulo this picks Vungle, AdColony or Unity Ads.

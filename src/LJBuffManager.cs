@@ -65,7 +65,7 @@ public class LJBuffManager : GSingletonMono<LJBuffManager>
 
     //Member Function : Function
     //-------------------------------------------------------------------------------------------------------------------------------
-    public void Add( LJCSVUpgrade.E_TYPE eType, float fDuration, funcUI callBack )
+    public void Add( LJCSVUpgrade.E_TYPE eType, float fDuration, funcUI callBack = null )
     {
         // Same as the full overload with a value of 0.
         Add( eType, fDuration, 0f, callBack );

@@ -22,6 +22,7 @@ public class LJCSVCharacter : GCSVParser
         /// </summary>
         Total,
     };
+    public enum E_ID { Angler = LJConfig.SET_CHARACTER_FACEBOOK }    // character ids the code names
     #endregion
 
 

@@ -11,6 +11,8 @@ public class LJCSVReward : GCSVParser
 		Item,
 		Total
 	};
+	// Reward ids of fixed places; an int so GetRewardItem takes it as is.
+	public static class E_PLACE { public const int InGameAD = LJConfig.RANDOMBOX_ID_AD; }
 
 	public struct S_DataItem
 	{

@@ -20,7 +20,7 @@ public class LJObjChar : LJObject
 
     #region MEMBER VARIABLE
     // Character
-    private LJCSVCharacter.S_Data           m_stData            = null;
+    private LJCSVCharacter.S_Data           m_stData;
     private GFSM<E_STATE>                   m_fsm               = null;
 
     // Game
@@ -1993,6 +1993,7 @@ public class LJObjChar : LJObject
         Revive      ,
         Warp        ,
         Total       ,
+        None        = Total,
     }
 
     /// <summary>

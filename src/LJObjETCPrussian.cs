@@ -9,6 +9,7 @@ public class LJObjETCPrussian : MonoBehaviour
 	{
 		Ready,
 		Action,
+		Dead,
 		Total
 	}
 	private Transform m_tmCache = null;

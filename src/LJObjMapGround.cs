@@ -221,7 +221,7 @@ public class LJObjMapGround : LJObject
     }
 
     //---------------------------------------------------------------------------------------------------
-    public static LJObjMapGround Create(string strPrefab, bool IsTheme, int nSelTheme, bool IsActive)
+    public static LJObjMapGround Create(string strPrefab, bool IsTheme, int nSelTheme, bool IsActive = true)
     {
         // Theme prefabs resolve to a per-theme resource ID; the object comes from the map pool,
         // inactive, under the map transform.

@@ -33,7 +33,7 @@ public class LJObjMapWall : LJObject
     }
 
     //---------------------------------------------------------------------------------------------------
-    public static LJObjMapWall Create(string strPrefab, bool IsTheme, int nSelTheme, bool IsActive)
+    public static LJObjMapWall Create(string strPrefab, bool IsTheme, int nSelTheme, bool IsActive = true)
     {
         // Same pooling path as ground; a missing prefab yields null rather than an exception.
         GameObject go           = GSingletonMono<LJMap>.Inst.pool.Add((true == IsTheme) ? LJMapBG.GetResID(strPrefab, nSelTheme) : strPrefab, 

@@ -306,7 +306,7 @@ public class LJObjObstacle : LJObject
     }
 
     //---------------------------------------------------------------------------------------------------
-    static public LJObjObstacle Create(LJCSVObstacle.S_Data stCSVData, bool IsActive)
+    static public LJObjObstacle Create(LJCSVObstacle.S_Data stCSVData, bool IsActive = true)
     {
         GameObject go       = GSingletonMono<LJMap>.Inst.pool.Add(stCSVData.strPrefab, false, GSingletonMono<LJMap>.Inst.tmCache);
         if(null == go)

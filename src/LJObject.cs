@@ -212,15 +212,18 @@ public class LJObject : MonoBehaviour
 
     public enum E_OBJ_TYPE : int
     {
-        Ground,
-        Wall,
-        Item,
-        Obstacle,
+        Ground = (int)E_LAYER_MASK.Ground,
+        Wall = (int)E_LAYER_MASK.Wall,
+        Item = (int)E_LAYER_MASK.Item,
+        Obstacle = (int)E_LAYER_MASK.Obstacle,
         ObstacleMoveFloor,
         Bullet,
         Character,
         Pet,
 
         Total,
+        // LJObjChar indexes g_nLayerMask with these: walls met while moving, obstacles hit.
+        ObstacleOnMoving = (int)E_LAYER_MASK.Wall,
+        ObstacleOnWall = (int)E_LAYER_MASK.Obstacle,
     }
 }

@@ -5,6 +5,9 @@ using UnityEngine;
 /// </summary>
 public class LJScenePlay : MonoBehaviour
 {
+	// The mode's extra HUD: the rank panel for Survival, the reward panel for the floor-reward modes.
+	enum MODE_TYPE { Survival = 0, LimitDist = 2, LimitTime = 3 }
+
 	private void Start()
 	{
 		GSingletonMono<GGoogleAnalyticsManager>.Inst.Log( "connect", "Play");

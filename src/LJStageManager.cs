@@ -19,6 +19,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         GameOver,
         Revive,
         Resume,
+        Exit,
         Total
     }
 
@@ -30,6 +31,8 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         Total
     }
 
+    // Play modes (LJCSVPlayMode rows) as ints, since mode is an int; Play is the time-attack mode.
+    public static class E_MODE { public const int CLASSIC = 0, SPEED = 1, Play = 1, BOSS = 2, IcePage = 2, HIDDEN = 3, Memorial = 3; }
     #endregion // DEFINE
 
     #region VARIABLES

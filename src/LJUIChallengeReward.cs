@@ -164,7 +164,7 @@ public class LJUIChallengeReward : GUIBase
 	public void OnClickDouble()
 	{
 		// Network
-		if( GNetworkUtil.getConnectivityStatus() == eNetConnectivity.NONE )
+		if( GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_CONNECTIVITY_STATUS.NotReachable )
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

@@ -35,7 +35,7 @@ public class LJUIChallengeRewardItem : GUIBase
 	private DateTime		OpenTime;
 	private DateTime		CompleteTime;
 
-	private LJCSVFortuneCookie.S_Data m_data = null;
+	private LJCSVFortuneCookie.S_Data m_data;
 	public LJCSVFortuneCookie.S_Data data
 	{
 		get { return m_data; }

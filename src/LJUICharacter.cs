@@ -314,7 +314,7 @@ public class LJUICharacter : GUIBase
 	//페이스북 로그인
 	public void OnClickFaceBook()
 	{
-		if(GNetworkUtil.getConnectivityStatus() == NetworkReachability.NotReachable)
+		if(GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_CONNECTIVITY_STATUS.NotReachable)
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

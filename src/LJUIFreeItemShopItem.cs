@@ -134,7 +134,7 @@ public class LJUIFreeItemShopItem : GUIBase
 	{
 		// Every action type needs the network, so the offline message is shown before any branch
 		// runs.
-		if (eNetworkReachability.NotReachable == GNetworkUtil.getConnectivityStatus())
+		if (GNetworkUtil.E_CONNECTIVITY_STATUS.NotReachable == GNetworkUtil.getConnectivityStatus())
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

@@ -265,7 +265,7 @@ public class LJUIOption : GUIBase
         }
         else
         {
-            if (GNetworkUtil.getConnectivityStatus() == E_ConnectivityStatus.NotReachable)
+            if (GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_CONNECTIVITY_STATUS.NotReachable)
             {
                 GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
                 GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

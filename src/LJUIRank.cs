@@ -31,7 +31,7 @@ public class LJUIRank : GUIBase
             // Fetching the friend list needs both a Facebook session and a network connection;
             // otherwise the list is built straight from local rank data.
             if (GSingletonMono<GFaceBookManager>.Inst.connected &&
-                GNetworkUtil.getConnectivityStatus() != E_ConnectivityStatus.NotReachable)	//오프라인일 경우 FaceBook 이미지 받아올 수 없으므로 예외처리.. picture 없으면 기본으로 XX;
+                GNetworkUtil.getConnectivityStatus() != GNetworkUtil.E_CONNECTIVITY_STATUS.NotReachable)	//오프라인일 경우 FaceBook 이미지 받아올 수 없으므로 예외처리.. picture 없으면 기본으로 XX;
             {
                 GSingletonMono<GUIManager>.Inst.Get<LJUILoadingCircle>().Show(true, GUIBase.E_SHOW_TYPE.Hide);
                 GSingletonMono<GFaceBookManager>.Inst.GetMyInfo(OnFacebookGetMyInfoCB);
@@ -69,7 +69,7 @@ public class LJUIRank : GUIBase
 
     public void OnClickConnetFaceBook()
     {
-        if (GNetworkUtil.getConnectivityStatus() == E_ConnectivityStatus.NotReachable)
+        if (GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_CONNECTIVITY_STATUS.NotReachable)
         {
             GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
             GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox"); 

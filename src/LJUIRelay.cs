@@ -216,7 +216,7 @@ public class LJUIRelay : GUIBase
 
     public void OnClickFreeRelay()
     {
-        if(GNetworkUtil.getConnectivityStatus() == NetworkConnectivity.NotReachable)
+        if(GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_CONNECTIVITY_STATUS.NotReachable)
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

@@ -1,3 +1,4 @@
+using UnityEngine;
 /// <summary>
 /// New-record screen, first in the result chain when the run beats the mode's best floor.
 /// </summary>

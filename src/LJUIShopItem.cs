@@ -114,7 +114,7 @@ public class LJUIShopItem						: GUIBase
 	public void OnClilckBuy()
 	{
 		// network disconnect
-		if (NetworkConnectivity.NotReachable == GNetworkUtil.getConnectivityStatus())
+		if (GNetworkUtil.E_CONNECTIVITY_STATUS.NotReachable == GNetworkUtil.getConnectivityStatus())
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type				= LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text	= Localization.Get("messagebox");

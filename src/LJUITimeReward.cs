@@ -152,7 +152,7 @@ public class LJUITimeReward						: GUIBase
 	public void				OnClickDouble()
 	{
 		// network disconnect
-		if (NetworkConnectivity.NotReachable == GNetworkUtil.getConnectivityStatus())
+		if (GNetworkUtil.E_CONNECTIVITY_STATUS.NotReachable == GNetworkUtil.getConnectivityStatus())
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type				= LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text	= Localization.Get("messagebox");

@@ -281,7 +281,8 @@ public class LJUserManager : GSingletonMono<LJUserManager> {
 		public enum E_ChallengeState {
 			enable,
 			gain_fortunecookie,
-			complete
+			complete,
+			inProgress = enable
 		}
 		public E_ChallengeState eChallengeState;
 
