@@ -137,10 +137,9 @@ public class LJCSVFortuneCookie : GCSVParser
 			rewardinfo.nAmount = GetItem_Int(hashValue, "itemamount" + index);
 			rewardinfo.nRate = GetItem_Int(hashValue, "itemrate" + index);
 			
-			// The first argument is the item's index before it is appended, so it matches its
-			// position in itemList. GetRewardItem uses the draw as that index, weighted by
-			// itemrate.
-			data.random.Add(data.itemList.Count,rewardinfo.nRate);
+			// The value is the item's index before it is appended, so it matches its position in
+			// itemList. GetRewardItem uses the draw as that index, weighted by itemrate.
+			data.random.Add(rewardinfo.nRate,data.itemList.Count);
 			data.itemList.Add(rewardinfo);
 		}
 

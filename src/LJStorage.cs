@@ -130,8 +130,6 @@ public class LJStorage : GSingletonMono<LJStorage>
             _Add("freeItemURLView", () => user.freeItemURLView, s => { user.freeItemURLView = s ?? "0"; if (null == s) user.InitURLView(); });
             _Add("achievements", () => GSingletonMono<LJAchievementsManager>.Inst.list, s => GSingletonMono<LJAchievementsManager>.Inst.list = s ?? "0");
 
-            // No mission (id 0) is saved as empty text, which loads as no mission without touching the UI.
-            _Add("challenge", () => (0 == user.challenge.data.nID) ? string.Empty : user.challenge.GetObjToStr(), _SetChallenge);
             _Add("fortuneCookie", () => user.fortuneCookie.GetObjToStr(), s => { if (null == s) user.fortuneCookie.Reset(); else user.fortuneCookie.GetStrToObj(s); });
             // An empty text starts a new time reward.
             _Add("timeReward", () => user.timeReward.GetObjToStr(), s => user.timeReward.GetStrToObj(s ?? string.Empty));
@@ -149,6 +147,10 @@ public class LJStorage : GSingletonMono<LJStorage>
             _Add("firstTimeLobby", () => user.bFirstTimeLobby.ToString(), s => { if (null != s) user.bFirstTimeLobby = bool.Parse(s); });
             _Add("firstTimePlay", () => user.bFirstTimePlay.ToString(), s => { if (null != s) user.bFirstTimePlay = bool.Parse(s); });
             _Add("soundVolume", () => user.soundVolume.ToString(CultureInfo.InvariantCulture), s => { if (null != s) user.soundVolume = float.Parse(s, CultureInfo.InvariantCulture); });
+
+            // Last, since loading a mission also fills the challenge panels. No mission (id 0) is saved
+            // as empty text, which loads as no mission without touching them.
+            _Add("challenge", () => (0 == user.challenge.data.nID) ? string.Empty : user.challenge.GetObjToStr(), _SetChallenge);
 
             return m_listField;
         }
