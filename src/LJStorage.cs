@@ -7,8 +7,8 @@ using UnityEngine;
 /// Saves the player's profile (LJUserManager and the achievement progress) in GCryptPlayerPrefs, one
 /// key per value. While enabled it writes every value that changed at the end of each frame, which
 /// is how the caches LJUserManager empties "so save" reach the disk. Load reads every key back; a
-/// key never written gives the new player's value, except the first-time flags and the volume, which
-/// then stay as they are.
+/// key never written gives the new player's value, except the install's first-time flags and volume,
+/// which then stay as they are.
 /// </summary>
 public class LJStorage : GSingletonMono<LJStorage>
 {
@@ -19,6 +19,7 @@ public class LJStorage : GSingletonMono<LJStorage>
         public string           strKey;
         public Func<string>     get;
         public Action<string>   set;    // null: the key was never saved
+        public bool             IsInstall;  // belongs to the install, not the account
     }
 
     private List<S_Field>               m_listField = null;
@@ -29,6 +30,21 @@ public class LJStorage : GSingletonMono<LJStorage>
     public bool wait { get; set; }
 
     private static LJUserManager user { get { return GSingletonMono<LJUserManager>.Inst; } }
+
+    /// <summary>
+    /// The install's values are read at once: the login scene checks bFirstTimeLogin right after
+    /// first using this, before it calls Load.
+    /// </summary>
+    public override void Awake()
+    {
+        base.Awake();
+
+        foreach (S_Field stField in fields)
+        {
+            if (stField.IsInstall)
+                stField.set(GCryptPlayerPrefs.GetString(stField.strKey));
+        }
+    }
 
     //-------------------------------------------------------------------------------
     public void Load()
@@ -142,11 +158,11 @@ public class LJStorage : GSingletonMono<LJStorage>
             _Add("inGameFixedRewardCount", () => user.nInGameFixedRewardCount.ToString(), s => user.nInGameFixedRewardCount = _Int(s, 0));
             _Add("buyCount", () => user.buyCount.ToString(), s => user.buyCount = _Int(s, 1));
 
-            _Add("firstTimeLogin", () => user.bFirstTimeLogin.ToString(), s => { if (null != s) user.bFirstTimeLogin = bool.Parse(s); });
-            _Add("firstTimeGameServiceLogin", () => user.bFirstTimeGameServiceLogin.ToString(), s => { if (null != s) user.bFirstTimeGameServiceLogin = bool.Parse(s); });
-            _Add("firstTimeLobby", () => user.bFirstTimeLobby.ToString(), s => { if (null != s) user.bFirstTimeLobby = bool.Parse(s); });
-            _Add("firstTimePlay", () => user.bFirstTimePlay.ToString(), s => { if (null != s) user.bFirstTimePlay = bool.Parse(s); });
-            _Add("soundVolume", () => user.soundVolume.ToString(CultureInfo.InvariantCulture), s => { if (null != s) user.soundVolume = float.Parse(s, CultureInfo.InvariantCulture); });
+            _Add("firstTimeLogin", () => user.bFirstTimeLogin.ToString(), s => { if (null != s) user.bFirstTimeLogin = bool.Parse(s); }).IsInstall = true;
+            _Add("firstTimeGameServiceLogin", () => user.bFirstTimeGameServiceLogin.ToString(), s => { if (null != s) user.bFirstTimeGameServiceLogin = bool.Parse(s); }).IsInstall = true;
+            _Add("firstTimeLobby", () => user.bFirstTimeLobby.ToString(), s => { if (null != s) user.bFirstTimeLobby = bool.Parse(s); }).IsInstall = true;
+            _Add("firstTimePlay", () => user.bFirstTimePlay.ToString(), s => { if (null != s) user.bFirstTimePlay = bool.Parse(s); }).IsInstall = true;
+            _Add("soundVolume", () => user.soundVolume.ToString(CultureInfo.InvariantCulture), s => { if (null != s) user.soundVolume = float.Parse(s, CultureInfo.InvariantCulture); }).IsInstall = true;
 
             // Last, since loading a mission also fills the challenge panels. No mission (id 0) is saved
             // as empty text, which loads as no mission without touching them.
@@ -156,13 +172,14 @@ public class LJStorage : GSingletonMono<LJStorage>
         }
     }
 
-    private void _Add(string strKey, Func<string> get, Action<string> set)
+    private S_Field _Add(string strKey, Func<string> get, Action<string> set)
     {
         S_Field stField = new S_Field();
         stField.strKey = strKey;
         stField.get = get;
         stField.set = set;
         m_listField.Add(stField);
+        return stField;
     }
 
     private static int _Int(string strValue, int nDefault)
