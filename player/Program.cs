@@ -33,11 +33,20 @@ public static class Program
             string strName = strScene;
             EngineLoop.RegisterScene(strName, () =>
             {
+                // The camera rig: the shake and the camera's animator sit on the main camera's parent;
+                // LJMapCamera scrolls its "Screen" and "BG" children.
+                GameObject goRig = new GameObject("Camera Rig");
+                goRig.transform.position = new Vector3(0f, 0f, -10f);
                 GameObject goCamera = new GameObject("Main Camera");
                 goCamera.tag = "MainCamera";
                 goCamera.AddComponent<Camera>();
-                typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(typeof(GUIManager).Assembly.GetType("LJ" + strName))
-                    .Invoke(new GameObject(strName), null);
+                goCamera.transform.parent = goRig.transform;
+                goCamera.transform.localPosition = new Vector3(0f, 3f, 0f);
+                new GameObject("Screen").transform.parent = goCamera.transform;
+                new GameObject("BG").transform.parent = goCamera.transform;
+                goRig.AddComponent<Animator>();
+                goRig.AddComponent<GCameraShakeSphere>().tmCamera = goCamera.transform;
+                new GameObject(strName).AddComponent(typeof(GUIManager).Assembly.GetType("LJ" + strName));
             });
         }
         EngineLoop.LoadScene(g_arrScene[0]);

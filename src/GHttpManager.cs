@@ -39,7 +39,10 @@ public class GHttpManager : GSingletonMono<GHttpManager>
 			while (0 < nCount) {
 				// Walks backward so RemoveAt does not skip entries.
 				GHttpPeer peer = m_listWait[--nCount];
-				if (true == peer.recv){
+				// A failed attempt with tries left drops its request; resent here as the queue does.
+				if (false == peer.connect) {
+					peer.Connect();
+				} else if (true == peer.recv){
 					peer.Reset();
 					m_listFree.Add(peer);
 					m_listWait.RemoveAt(nCount);

@@ -63,8 +63,9 @@ public void Disconnect() {
 
     m_IsConnected = false ;
 
-    // Passing true keeps the socket reusable for a later Connect.
-    m_socket.Disconnect(true) ;
+    // A disconnected socket can't Connect again (only asynchronously, elsewhere), so a fresh one is made.
+    m_socket.Close() ;
+    m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) ;
     m_listBuffer.Clear() ;
 }
 
@@ -80,7 +81,9 @@ public void SendPacket(byte[] data) {
 // ==================================================
 private void _OnRecvPacketCB(IAsyncResult AR) {
 
-    int nRecv = m_socket.EndReceive(AR) ;
+    int nRecv = 0 ;
+    // A receive still pending at Disconnect ends with an error on this thread; it counts as closed.
+    try { nRecv = m_socket.EndReceive(AR) ; } catch (Exception) { }
     // Zero bytes means the peer closed the connection, so receiving stops without re-arming.
     if(0 >= nRecv) return ;
 

@@ -13,13 +13,13 @@ namespace UnityEngine
 		internal static List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		internal static List<Coroutine> s_coroutines = new List<Coroutine>();
 		internal static List<Timer> s_invokes = new List<Timer>();
-		internal static bool s_buildingAsset;
+		internal static bool s_buildingAsset, s_buildingScene;
 		static List<KeyValuePair<Object, float>> s_destroy = new List<KeyValuePair<Object, float>>();
 		static List<KeyValuePair<string, Action>> s_scenes = new List<KeyValuePair<string, Action>>();
 		internal static int s_scene = -1;
 		static int s_pendingScene = -1;
 		static bool s_inFrame;
-		static float s_fixedTime;
+		static double s_time, s_unscaled, s_fixedTime;
 		static int s_fixedCount;
 		static Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 
@@ -47,7 +47,11 @@ namespace UnityEngine
 				if (!go.m_destroyed && go.transform.parent == null && !go.m_dontDestroy) DestroyNow(go);
 			bool first = s_scene < 0;
 			s_scene = index;
+			// as in Unity, the scene's objects all exist before the first Awake
+			s_buildingScene = true;
 			try { s_scenes[index].Value(); } catch (Exception e) { Debug.LogException(e); }
+			s_buildingScene = false;
+			foreach (GameObject go in s_objects.ToArray()) Wake(go);
 			if (!first) foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (mb.m_awake && !mb.m_destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnLevelWasLoaded", index);
 			Console.WriteLine("[Scene] " + s_scenes[index].Key);
@@ -56,16 +60,17 @@ namespace UnityEngine
 		public static void Step()
 		{
 			s_inFrame = true;
-			float dt = 1f / 60f;
-			Time.unscaledDeltaTime = dt;
-			Time.unscaledTime += dt;
-			Time.realtimeSinceStartup += dt;
-			Time.deltaTime = dt * Time.timeScale;
-			Time.time += Time.deltaTime;
+			double dt = 1.0 / 60.0;
+			s_unscaled += dt;
+			s_time += dt * Time.timeScale;
+			Time.unscaledDeltaTime = (float)dt;
+			Time.unscaledTime = Time.realtimeSinceStartup = (float)s_unscaled;
+			Time.deltaTime = (float)(dt * Time.timeScale);
+			Time.time = (float)s_time;
 			Time.frameCount++;
 			Input.NextFrame();
 			Starts();
-			while (s_fixedTime + Time.fixedDeltaTime <= Time.time)
+			while (s_fixedTime + Time.fixedDeltaTime <= s_time + 1e-9)
 			{
 				s_fixedTime += Time.fixedDeltaTime;
 				s_fixedCount++;
@@ -106,7 +111,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in s_objects) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
 			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroy.Clear(); s_scenes.Clear();
-			s_scene = s_pendingScene = -1; s_inFrame = false; s_fixedTime = 0; s_fixedCount = 0;
+			s_scene = s_pendingScene = -1; s_inFrame = s_buildingScene = s_buildingAsset = false; s_time = s_unscaled = s_fixedTime = 0; s_fixedCount = 0;
 			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.deltaTime = Time.unscaledDeltaTime = 0;
 			Time.timeScale = 1f; Time.frameCount = 0;
 			quitRequested = offline = false;
@@ -191,9 +196,15 @@ namespace UnityEngine
 			if (!c.m_awake) { c.m_awake = true; Call(c, "Awake"); }
 			if (!c.m_destroyed && (!(c is Behaviour b) || b.m_enabled) && c.gameObject.activeInHierarchy) Call(c, "OnEnable");
 		}
+		static void Wake(GameObject go)
+		{
+			if (!go.activeInHierarchy) return;
+			foreach (Component c in go.m_components.ToArray()) if (!c.m_awake) Awaken(c);
+			foreach (Transform t in go.transform.m_children.ToArray()) Wake(t.gameObject);
+		}
 		internal static void ActiveChanged(GameObject go, bool active)
 		{
-			if (go.m_destroyed || go.activeInHierarchy != active) return;
+			if (go.m_destroyed || go.activeInHierarchy != active || s_buildingScene) return;
 			foreach (Component c in go.m_components.ToArray())
 			{
 				if (active) Awaken(c);

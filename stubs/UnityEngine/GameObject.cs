@@ -37,7 +37,7 @@ namespace UnityEngine
 			if (was != activeInHierarchy) EngineLoop.ActiveChanged(this, !was);
 		}
 
-		internal Component AddComponent(Type type)
+		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
@@ -46,7 +46,7 @@ namespace UnityEngine
 			if (m_transform == null) m_transform = (Transform)c;
 			m_components.Add(c);
 			if (c is MonoBehaviour mb && !m_asset) EngineLoop.s_behaviours.Add(mb);
-			if (activeInHierarchy) EngineLoop.Awaken(c);
+			if (activeInHierarchy && !EngineLoop.s_buildingScene) EngineLoop.Awaken(c);
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

@@ -3,6 +3,7 @@
 //   <path> : Type, Type                object at path ('.' = root; missing objects on the path are made) gets these components
 //   inactive <path>                    object starts inactive
 //   [path:]Type.field[.field] = N      array/List field of N blank children carrying the element type; other fields: the value
+//                                      (text, enum name, number, True/False, or x,y,z for a struct of floats)
 //   [path:]Type.field -> path          field refers to the object at path (or its component of the field's type)
 //   [path:]Type.field.list += path:Type.Method   adds new ElemType(component, "Method") to the list (NGUI EventDelegate)
 // Type.field without a path is the first such component in the view (root first). Then every still-null public or
@@ -81,7 +82,7 @@ namespace UnityEngine
 					}
 					f.SetValue(owner, list);
 				}
-				else f.SetValue(owner, t == typeof(string) ? v : t.IsEnum ? Enum.Parse(t, v) : Convert.ChangeType(v, t, CultureInfo.InvariantCulture));
+				else f.SetValue(owner, Value(t, v));
 			}
 			else if ((i = line.IndexOf(" : ")) > 0)
 			{
@@ -90,6 +91,15 @@ namespace UnityEngine
 					if (t.Trim().Length > 0) Part(go, FindType(t.Trim()));
 			}
 			else throw new FormatException("unknown statement: " + line);
+		}
+
+		// a string, enum, number, bool, or "x,y[,z[,w]]" for a struct built from floats (Vector3, Color...)
+		static object Value(Type t, string v)
+		{
+			if (t == typeof(string)) return v;
+			if (t.IsEnum) return Enum.Parse(t, v);
+			if (t.IsPrimitive) return Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
+			return Activator.CreateInstance(t, Array.ConvertAll(v.Split(','), x => (object)float.Parse(x, CultureInfo.InvariantCulture)));
 		}
 
 		static GameObject At(GameObject root, string path)
