@@ -55,6 +55,8 @@ public static class Program
 
     public static void Command(string strLine)
     {
+        int nComment = strLine.IndexOf(" #");
+        if (nComment >= 0) strLine = strLine.Substring(0, nComment);
         string[] arr = strLine.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         if (arr.Length == 0) return;
         string strArg = arr.Length > 1 ? arr[1].Trim() : null;
