@@ -106,14 +106,13 @@ public class GCameraAni : MonoBehaviour
 				m_IsForward = ( false == m_IsForward );
 				if( false == m_IsForward )
 				{
-					// Here the return leg has the same from/to as forward, so it replays from the
-					// start pose rather than reversing.
-					m_vPosFrom = posFrom;
-					m_vPosTo = posTo;
-					m_qRotateFrom = rotateFrom;
-					m_qRotateTo = rotateTo;
-					m_fFOVFrom = fovFrom;
-					m_fFOVTo = fovTo;
+					// The return leg runs from the end pose back to the start, as PlayReverse does.
+					m_vPosFrom = posTo;
+					m_vPosTo = posFrom;
+					m_qRotateFrom = rotateTo;
+					m_qRotateTo = rotateFrom;
+					m_fFOVFrom = fovTo;
+					m_fFOVTo = fovFrom;
 					m_fStartDelay = startDelay;
 				}
 				else

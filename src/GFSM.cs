@@ -20,6 +20,8 @@ public class GFSM<T>
     private Dictionary<T, S_State>  m_hashState = new Dictionary<T, S_State>();
     private T                       m_eState;
     private bool                    m_IsSet = false;        // false until the first assignment and after Reset
+    private bool                    m_IsExit;
+    private int                     m_nChange;
 
     public T state
     {
@@ -31,12 +33,22 @@ public class GFSM<T>
             if (m_IsSet && EqualityComparer<T>.Default.Equals(m_eState, value))
                 return;
 
+            // A state set by an Exit handler wins over the one being set, and does not run that
+            // Exit again.
             S_State stState = null;
-            if (m_IsSet && m_hashState.TryGetValue(m_eState, out stState) && null != stState.onExit)
-                stState.onExit();
+            if (m_IsSet && !m_IsExit && m_hashState.TryGetValue(m_eState, out stState) && null != stState.onExit)
+            {
+                int nChange = m_nChange;
+                m_IsExit = true;
+                try { stState.onExit(); }
+                finally { m_IsExit = false; }
+                if (nChange != m_nChange)
+                    return;
+            }
 
             m_eState = value;
             m_IsSet = true;
+            m_nChange++;
 
             if (m_hashState.TryGetValue(value, out stState) && null != stState.onEnter)
                 stState.onEnter();
@@ -56,7 +68,8 @@ public class GFSM<T>
     public void Update()
     {
         S_State stState = null;
-        if (m_IsSet && m_hashState.TryGetValue(m_eState, out stState) && null != stState.onUpdate)
+        // Runs the state that reads now: before the first assignment or after Reset, default(T).
+        if (m_hashState.TryGetValue(m_eState, out stState) && null != stState.onUpdate)
             stState.onUpdate();
     }
 

@@ -183,8 +183,7 @@ public class	GGameObjectPoolManager
 	{
 		// GGameObjectPool 생성
 		GGameObjectPool pool = null;
-		// Keys are taken from objRes.name, and the template passed in is what gets cached, even
-		// though Resources.Load is called first.
+		// Keys are taken from objRes.name, and the template passed in is what gets cached.
 		if(m_hashPool.TryGetValue(objRes.name, out pool) == false)
 		{
 			pool = new GGameObjectPool();
@@ -195,7 +194,7 @@ public class	GGameObjectPoolManager
 		Object obj = null;
 		if(m_hashObject.TryGetValue(objRes.name, out obj) == false)
 		{
-			if(null != (obj = Resources.Load(objRes.name)))
+			if(null != (obj = objRes))
 			{
 				m_hashObject.Add(objRes.name, objRes);
 			}

@@ -124,7 +124,8 @@ public class GParticleManager : GSingletonMono<GParticleManager>
 
 		S_Data data = new S_Data();
 		data.go = go;
-		data.ps = go.GetComponentsInChildren<ParticleSystem>();
+		// The pooled object is still inactive here, so inactive children must be included.
+		data.ps = go.GetComponentsInChildren<ParticleSystem>(true);
 		data.fTime = new float[data.ps.Length];
 		data.fCheck = new float[data.ps.Length];
 

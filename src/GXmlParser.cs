@@ -157,15 +157,20 @@ public class GXmlParser
 			List<string> list = m_listTags[i];
 			if(list.Count <= m_listDepth.Count)
 			{
+				// A path that differs goes on to the next path instead of ending the search.
+				bool IsMatch = true;
 				for(int n=0; n<m_listDepth.Count && n<list.Count; n++)
 				{
 					if(m_listDepth[n] != list[n])
 					{
-						return false;
+						IsMatch = false;
 					}
 				}
-				m_nSelTag = i;
-				return true;
+				if(IsMatch)
+				{
+					m_nSelTag = i;
+					return true;
+				}
 			}
 			bNotFound = false;
 		}

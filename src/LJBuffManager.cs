@@ -44,7 +44,8 @@ public class LJBuffManager : GSingletonMono<LJBuffManager>
     public void Release()
     {
         // Walks backwards and destroys each buff's GameObject before clearing, so no buff object
-        // outlives the list.
+        // outlives the list. Each is turned off at once (ending it while the character is still
+        // there), since Destroy waits for the frame's end.
         if( 0 < m_listData.Count )
         {
             int nMaxCount = m_listData.Count;
@@ -55,6 +56,7 @@ public class LJBuffManager : GSingletonMono<LJBuffManager>
 
                 if( null != sqCur )
                 {
+                    sqCur.gameObject.SetActive( false );
                     Destroy( sqCur.gameObject );
                 }
             }

@@ -1898,6 +1898,8 @@ public class LJObjChar : LJObject
         GSingletonMono<LJStageManager>.Inst.mapCamera.enabled       = true;
 
         Vector3 vPos    = tmCache.localPosition;
+        // Ready is entered first: its Enter puts the character at the run's start spot.
+        state                       = E_STATE.Ready;
 
         // Revive keeps the current height but resets x and z, the stored ground position, the
         // death floor and the death type, then performs a revive jump five floors up.
@@ -1915,7 +1917,6 @@ public class LJObjChar : LJObject
         m_eDeathType                = E_DEATH.Total;
         model                       = E_MODEL.Normal;
         motion                      = E_MOTION.Ready;
-        state                       = E_STATE.Ready;
         Jump(E_JUMP.Revive, 5);
     }
 

@@ -44,6 +44,7 @@ public class LJObjItemFruit : LJObjItem
 	public	override void			OnEnable()
 	{
 		base.OnEnable();
+		fsm.Reset();
 		// Every enable restarts at Respawn, so a reused instance picks a new direction and path.
 		state	= E_STATE.Respawn;
 	}

@@ -42,6 +42,7 @@ public class LJObjItemRandomBox : LJObjItem
 	public	override void			OnEnable()
 	{
 		base.OnEnable();
+		fsm.Reset();
 		state	= E_STATE.Respawn;
 	}
 

@@ -41,6 +41,7 @@ public class LJObjItemSSuperBox : LJObjItem
 	public	override void			OnEnable()
 	{
 		base.OnEnable();
+		fsm.Reset();
 		state	= E_STATE.Respawn;
 	}
 

@@ -749,6 +749,8 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         // 캐릭터 제거
         if (null != m_objChar)
         {
+            // Off at once: Destroy waits for the frame's end, and the Update before it would walk a released map.
+            m_objChar.gameObject.SetActive(false);
             Object.Destroy(m_objChar.gameObject);
             m_objChar = null;
         }

@@ -18,16 +18,15 @@ public class LJUIBG : GUIBase
 			if( GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID == 0 ) {
 				GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = 2;
 			}
-			m_nSelectCharID = GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID;
-			SetCharacter( m_nSelectCharID );
+			SetCharacter( GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID );
 		} else {
 		}
 	}
 	
 	public void SetCharacter( int nSelectCharID )
 	{
-		// Does nothing if the ID matches. Show sets the ID before calling this, so a character is
-		// not rebuilt when the selection is unchanged.
+		// Does nothing if the ID matches, so a character is not rebuilt when the selection is
+		// unchanged.
 		if( m_nSelectCharID == nSelectCharID ) {
 			return ;
 		}

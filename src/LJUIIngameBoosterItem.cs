@@ -64,7 +64,7 @@ public class LJUIIngameBoosterItem : MonoBehaviour
             0 >= GSingletonMono<LJUserManager>.Inst.GetItemAmount(m_stData.nID))
             return false;
 
-        // Dash, warp and slow work only on a running character; the final fever only at game over.
+        // Dash and warp work only on a running character; the final fever only at game over.
         bool IsRun = LJStageManager.E_STATE.Play == stage.state && LJObjChar.E_STATE.Moving == stage.objChar.state;
         switch (m_stData.eType)
         {
@@ -84,7 +84,8 @@ public class LJUIIngameBoosterItem : MonoBehaviour
             break;
 
         case LJCSVItem.E_TYPE.Slow:
-            if (!IsRun)
+            // The swipe that uses it has already made a jump, so a live character in the air will do.
+            if (LJStageManager.E_STATE.Play != stage.state || LJObjChar.E_DEATH.Total != stage.objChar.deathType)
                 return false;
             stage.StartCoroutine(_OnSlow(m_stData.fValue, m_stData.fCooltime));
             break;

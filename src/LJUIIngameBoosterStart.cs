@@ -14,10 +14,13 @@ public class LJUIIngameBoosterStart : GUIBase
 
     public LJUIIngameBoosterItem uiBoosterItem;
 
+    private E_STATE m_eState;
+
     public E_STATE eState
     {
         set
         {
+            m_eState = value;
             LJCSVItem.E_TYPE eType = (E_STATE.Start == value) ? LJCSVItem.E_TYPE.StartDash : LJCSVItem.E_TYPE.Warp;
             uiBoosterItem.Find(data => data.eType == eType);
         }
@@ -25,8 +28,11 @@ public class LJUIIngameBoosterStart : GUIBase
 
     public override void Show(bool IsShow, E_SHOW_TYPE eType = E_SHOW_TYPE.Hide)
     {
-        // The owned count is checked again, since the last one may have been used since eState.
-        base.Show(IsShow && 0 < GSingletonMono<LJUserManager>.Inst.GetItemAmount(uiBoosterItem.data.nID), eType);
+        // The owned boosters are looked up again, since one may have been used since eState
+        // (the warp sets it before its pipe is taken): the next owned one is offered.
+        if (IsShow)
+            eState = m_eState;
+        base.Show(IsShow && 0 != uiBoosterItem.data.nID, eType);
     }
 
     // Button

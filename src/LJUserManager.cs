@@ -385,7 +385,7 @@ public class LJUserManager : GSingletonMono<LJUserManager> {
 			nCurrentGetFruitIndex = 0;
 			eChallengeState = E_ChallengeState.enable;
 
-			GSingletonMono<LJUserManager>.Inst.fortuneCookie.FortuneCookie.nID = 0;
+			GSingletonMono<LJUserManager>.Inst.fortuneCookie.FortuneCookie = new LJCSVFortuneCookie.S_Data();
 
 			for( int i=0; i < nMissionitemCount; i++ ) {
 				S_ChallengeItem item = new S_ChallengeItem();
@@ -491,7 +491,7 @@ public class LJUserManager : GSingletonMono<LJUserManager> {
 		/// The end time becomes now, so nCompleteImmediateDonut reads 0 straight away.
 		/// </summary>
 		public void Reset() {
-			FortuneCookie.nID = 0;
+			FortuneCookie = new LJCSVFortuneCookie.S_Data();
 			dtEndTime = DateTime.Now;
 			strNotificationID = string.Empty;
 		}

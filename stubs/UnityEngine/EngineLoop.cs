@@ -116,6 +116,8 @@ namespace UnityEngine
 			Time.timeScale = 1f; Time.frameCount = 0;
 			quitRequested = offline = false;
 			PlayerPrefs.Clear();
+			Random.InitState(12345);
+			AudioListener.volume = 1f;
 			Input.Clear();
 			Resources.s_cache.Clear();
 		}
