@@ -9,6 +9,7 @@ using Xunit;
 public class GameClassTests : System.IDisposable
 {
 	readonly string m_strDir = Path.Combine(Path.GetTempPath(), "gameclass-" + System.Guid.NewGuid().ToString("N"));
+	readonly string m_strKeep = Application.persistentDataPath;
 
 	public GameClassTests()
 	{
@@ -18,7 +19,12 @@ public class GameClassTests : System.IDisposable
 		while (csv.csv.Load()) { }
 	}
 
-	public void Dispose() { EngineLoop.Reset(); if (Directory.Exists(m_strDir)) Directory.Delete(m_strDir, true); }
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		Application.persistentDataPath = m_strKeep;
+		if (Directory.Exists(m_strDir)) Directory.Delete(m_strDir, true);
+	}
 
 	// A new start: the engine is fresh, the save folder is the same.
 	void Restart() { EngineLoop.Reset(); Application.persistentDataPath = m_strDir; }
@@ -65,7 +71,7 @@ public class GameClassTests : System.IDisposable
 		Assert.Equal(2, user.GetUpgradeLevel(LJCSVUpgrade.E_TYPE.Giant));
 
 		bool IsCalled = false;
-		GSingletonMono<LJStorage>.Inst.Reset(() => IsCalled = true);
+		storage.Reset(() => IsCalled = true);
 		Assert.True(IsCalled);
 		Restart();
 		user = GSingletonMono<LJUserManager>.Inst;
@@ -140,7 +146,7 @@ public class GameClassTests : System.IDisposable
 		o.fsmCo.Reset();
 		EngineLoop.Step();
 		Assert.Empty(o.log);
-		Assert.True(o.fsmCo.IsEqualState(E_STATE.Run) == false);
+		Assert.False(o.fsmCo.IsEqualState(E_STATE.Run));
 		o.fsmCo.state = E_STATE.Run;
 		EngineLoop.Step();
 		Assert.Equal(new[] { "coRun", "coRun" }, o.log);
@@ -170,10 +176,12 @@ public class GameClassTests : System.IDisposable
 		LJUIScreenFade ui = GSingletonMono<GUIManager>.Inst.Get<LJUIScreenFade>();
 		Assert.True(ui.isShow);
 		Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);	// fading out first
-		EngineLoop.Run(3f);
-		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+		for (int n = 0; n < 300 && 0 == SceneManager.GetActiveScene().buildIndex; n++) EngineLoop.Step();
 		Assert.NotNull(GameObject.Find("inB"));
-		Assert.False(ui.isShow);	// faded back in
+		EngineLoop.Step();
+		Assert.True(ui.isShow);	// fading in over the new scene
+		EngineLoop.Run(3f);
+		Assert.False(ui.isShow);
 	}
 
 	[Fact]

@@ -21,13 +21,13 @@ public class LibraryNetTests
 		while (!done()) { Assert.True(sw.Elapsed.TotalSeconds < seconds, "timed out"); EngineLoop.Step(); Thread.Sleep(2); }
 	}
 
-	// HTTP server: /ok answers "ok <method> <query> <body>", /slow the same after 0.3 s, /hang after 3 s, anything else 500.
+	// HTTP server: every path answers "ok <method> <query> <body>", /slow after 0.3 s, /hang after 3 s, /fail with status 500.
 	// It counts hits per path and the most requests in flight at once.
 	class Server : IDisposable
 	{
 		readonly HttpListener m_listener = new HttpListener();
 		public readonly string url;
-		public readonly Dictionary<string, int> hits = new Dictionary<string, int>();
+		readonly Dictionary<string, int> hits = new Dictionary<string, int>();
 		int m_inFlight;
 		public int maxInFlight;
 		public Server()
@@ -82,6 +82,7 @@ public class LibraryNetTests
 		GHttpPeer get = Peer("slow?a=1");
 		GHttpPeer post = Peer("slow");
 		post.GetWForm().AddField("name", "a b&c");
+		get.timeout = -1;	// no timeout: the peer waits on the request itself
 		http.Add(get);
 		http.Add(post);
 		Until(() => got.Count == 2);
@@ -136,7 +137,7 @@ public class LibraryNetTests
 			{
 				for (int k = 0; k < 2; k++)
 				{
-					using TcpClient client = listener.AcceptTcpClient();
+					using TcpClient client = listener.AcceptTcpClientAsync(new CancellationTokenSource(10000).Token).AsTask().Result;
 					client.ReceiveTimeout = 10000;
 					NetworkStream s = client.GetStream();
 					byte[] buf = new byte[256];

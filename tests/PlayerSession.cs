@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public sealed class PlayerSession : IDisposable
@@ -15,9 +16,24 @@ public sealed class PlayerSession : IDisposable
     {
         dataPath = strDataPath ?? Directory.CreateTempSubdirectory("game").FullName;
         EngineLoop.Reset();
+        NewProcess();
         Application.persistentDataPath = dataPath;
         Console.SetOut(m_output);
         Program.Start();
+    }
+
+    // The game's static state as a new process has it: static initialisers run again, other statics cleared.
+    static void NewProcess()
+    {
+        const BindingFlags STATIC = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        Type[] arrType = typeof(GUIManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToList()
+            .Concat(new[] { typeof(GSingleton<LJCSVManager>) }).ToArray();
+        foreach (Type type in arrType)
+        {
+            if (null != type.TypeInitializer) { type.TypeInitializer.Invoke(null, null); continue; }
+            foreach (FieldInfo field in type.GetFields(STATIC))
+                if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+        }
     }
 
     public string output { get { return m_output.ToString(); } }
