@@ -42,24 +42,12 @@ public class RunBuffTests
 		for (int n = 0; n < 6000 && Map.floorNow < nFloor; n++)
 		{
 			Assert.True(LJObjChar.E_DEATH.Total == Larva.deathType, "died climbing: " + Seen(s));
-			s.Run(LJObjChar.E_STATE.Moving == Larva.state && Clear() && (Map.floorNow + 1 == nFloor ? !Has(LJCSVUpgrade.E_TYPE.Spring) : true) ? "tap" : "wait 0.02");
+			s.Run(LJObjChar.E_STATE.Moving == Larva.state && RunPlayTests.Clear() && (Map.floorNow + 1 == nFloor ? !Has(LJCSVUpgrade.E_TYPE.Spring) : true) ? "tap" : "wait 0.02");
 		}
 		Until(s, () => Standing(Map.floorNow), 2f);
 		Assert.True(Map.floorNow >= nFloor, Seen(s));
 	}
 
-	static bool Clear()
-	{
-		Vector3 vChar = Larva.transform.position;
-		foreach (LJObjObstacle obj in UnityEngine.Object.FindObjectsOfType<LJObjObstacle>())
-		{
-			if (!obj.gameObject.activeInHierarchy) continue;
-			Vector3 v = obj.transform.position;
-			float fUp = v.y - vChar.y, fSide = Mathf.Abs(v.x - vChar.x);
-			if (fUp > -0.5f && fUp < (obj is LJObjObstacleFloorMove ? 7f : 3.2f) && fSide < 1.1f) return false;
-		}
-		return true;
-	}
 
 	static List<Dictionary<string, string>> Screens(PlayerSession s, string strType)
 	{

@@ -20,31 +20,19 @@ public class RunFruitTests
 		for (int n = (int)(fSeconds * 60f); n > 0 && !cond(); n--) s.Run("wait 0.02");
 		Assert.True(cond(), "not reached: " + Seen());
 	}
-	static bool Clear()
-	{
-		Vector3 vChar = Larva.transform.position;
-		foreach (LJObjObstacle obj in UnityEngine.Object.FindObjectsOfType<LJObjObstacle>())
-		{
-			if (!obj.gameObject.activeInHierarchy) continue;
-			Vector3 v = obj.transform.position;
-			float fUp = v.y - vChar.y, fSide = Mathf.Abs(v.x - vChar.x);
-			if (fUp > -0.5f && fUp < (obj is LJObjObstacleFloorMove ? 7f : 3.2f) && fSide < 1.1f) return false;
-		}
-		return true;
-	}
 	static void Climb(PlayerSession s, int nFloor)
 	{
 		for (int n = 0, nNow; n < 6000 && (nNow = Map.floorNow) < nFloor; n++)
 		{
 			Assert.True(LJObjChar.E_DEATH.Total == Larva.deathType, "died climbing: " + Seen());
-			s.Run(LJObjChar.E_STATE.Moving == Larva.state && Clear() && (nNow + 1 == nFloor ? !Has(LJCSVUpgrade.E_TYPE.Spring) : true) ? "tap" : "wait 0.02");
+			s.Run(LJObjChar.E_STATE.Moving == Larva.state && RunPlayTests.Clear() && (nNow + 1 == nFloor ? !Has(LJCSVUpgrade.E_TYPE.Spring) : true) ? "tap" : "wait 0.02");
 		}
 		Until(s, () => Standing(Map.floorNow), 2f);
 	}
 	static void JumpFrom(PlayerSession s, float fMin, float fMax)
 	{
 		int nFloor = Map.floorNow;
-		Until(s, () => LJObjChar.E_STATE.Moving == Larva.state && Clear() && fMin <= Larva.transform.position.x && fMax >= Larva.transform.position.x && !Has(LJCSVUpgrade.E_TYPE.Spring), 5f);
+		Until(s, () => LJObjChar.E_STATE.Moving == Larva.state && RunPlayTests.Clear() && fMin <= Larva.transform.position.x && fMax >= Larva.transform.position.x && !Has(LJCSVUpgrade.E_TYPE.Spring), 5f);
 		s.Run("tap");
 		Until(s, () => LJObjChar.E_STATE.Moving == Larva.state && Map.floorNow > nFloor, 2f);
 	}

@@ -50,7 +50,8 @@ public class RunPlayTests
 		Assert.True(Map.floorNow >= nFloor, Seen(s));
 	}
 
-	static bool Clear()
+	// Nothing in the way of a jump from where the larva stands (the other run tests climb with it too).
+	internal static bool Clear()
 	{
 		Vector3 vChar = Larva.transform.position;
 		foreach (LJObjObstacle obj in UnityEngine.Object.FindObjectsOfType<LJObjObstacle>())
