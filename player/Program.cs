@@ -66,6 +66,7 @@ public static class Program
             {
             case "wait": EngineLoop.Run(float.Parse(strArg, CultureInfo.InvariantCulture)); break;
             case "tap": EngineLoop.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f)); EngineLoop.Run(2f / 60f); break;
+            case "swipe": Swipe(strArg); EngineLoop.Run(3f / 60f); break;
             case "key": EngineLoop.Key((KeyCode)Enum.Parse(typeof(KeyCode), strArg, true)); EngineLoop.Run(2f / 60f); break;
             case "click": Click(strArg); EngineLoop.Step(); break;
             case "screen": PrintScreen(); break;
@@ -79,6 +80,18 @@ public static class Program
         {
             Console.WriteLine("? " + strLine + ": " + (e is TargetInvocationException ? e.InnerException : e));
         }
+    }
+
+    // swipe <up|down|left|right>: a press at the view's centre, a drag of 100 pixels that way, a release (a frame each).
+    static void Swipe(string strDirection)
+    {
+        Vector2 dir = strDirection switch
+        {
+            "up" => new Vector2(0f, 1f), "down" => new Vector2(0f, -1f), "left" => new Vector2(-1f, 0f), "right" => new Vector2(1f, 0f),
+            _ => throw new ArgumentException("swipe up|down|left|right"),
+        };
+        Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        EngineLoop.Swipe(center, center + dir * 100f);
     }
 
     // The screens shown now: each active GUIBase with the texts of its active labels.

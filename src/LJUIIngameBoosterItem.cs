@@ -88,6 +88,7 @@ public class LJUIIngameBoosterItem : MonoBehaviour
             if (LJStageManager.E_STATE.Play != stage.state || LJObjChar.E_DEATH.Total != stage.objChar.deathType)
                 return false;
             stage.StartCoroutine(_OnSlow(m_stData.fValue, m_stData.fCooltime));
+            GSingletonMono<GUIManager>.Inst.Get<LJUITextSlow>().Show(true, GUIBase.E_SHOW_TYPE.Hide);
             break;
 
         case LJCSVItem.E_TYPE.FinalFever:

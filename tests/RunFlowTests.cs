@@ -48,13 +48,6 @@ public class RunFlowTests
         Assert.Equal(3, GSingletonMono<LJTutorialManager>.Inst.currentID);
     }
 
-    // The player has no swipe command: the engine stand-in's own swipe (press, drag down, release).
-    static void SwipeDown(PlayerSession s)
-    {
-        EngineLoop.Swipe(new Vector2(Screen.width / 2f, Screen.height / 2f), new Vector2(Screen.width / 2f, Screen.height / 2f - 100f));
-        s.Run("wait 0.1");
-    }
-
     [Fact]
     public void StartBoostersDashAndWarpUpAndAreUsedUp()
     {
@@ -100,16 +93,16 @@ public class RunFlowTests
         PastTutorial(s);
         // The HUD's slot holds the one slow booster; a down-swipe uses it and the slot goes.
         Assert.Equal("1", s.Screen("LJUIIngame")["labelCount"]);
-        SwipeDown(s);
+        s.Run("swipe down", "wait 0.1");
         Assert.False(s.Screen("LJUIIngame").ContainsKey("labelCount"));
+        Assert.NotNull(s.Screen("LJUITextSlow"));
         Assert.Equal(0.5f, Stage.timeSacle);
         Assert.Equal(0, User.GetItemAmount(3));
         // Once its time is over, a down-swipe with none left is only a jump.
         s.Run("wait 10.5");
         Assert.Equal(1f, Stage.timeSacle);
         int nFloor = Floor(s);
-        SwipeDown(s);
-        s.Run("wait 1");
+        s.Run("swipe down", "wait 1");
         Assert.Equal(1f, Stage.timeSacle);
         Assert.Equal(0, User.GetItemAmount(3));
         Assert.True(Floor(s) > nFloor);
