@@ -157,8 +157,9 @@ public class LJStorage : GSingletonMono<LJStorage>
             _Add("challengeFixedRewardCount", () => user.nChallengeFixedRewardCount.ToString(), s => user.nChallengeFixedRewardCount = _Int(s, 0));
             _Add("inGameFixedRewardCount", () => user.nInGameFixedRewardCount.ToString(), s => user.nInGameFixedRewardCount = _Int(s, 0));
             _Add("buyCount", () => user.buyCount.ToString(), s => user.buyCount = _Int(s, 1));
-            // The completed tutorial's ID; a new player starts again from 0, so the manager checks again.
-            _Add("tutorial", () => GSingletonMono<LJTutorialManager>.Inst.currentID.ToString(), s => { GSingletonMono<LJTutorialManager>.Inst.currentID = _Int(s, 0); GSingletonMono<LJTutorialManager>.Inst.enabled = true; });
+            // The ID past the finished tutorial; until none of its steps is left 0 is kept, so a quit in
+            // the middle replays it from its start (a new player starts from 0 too).
+            _Add("tutorial", () => (null == GSingletonMono<LJTutorialManager>.Inst.listCSV) ? GSingletonMono<LJTutorialManager>.Inst.currentID.ToString() : "0", s => { GSingletonMono<LJTutorialManager>.Inst.currentID = _Int(s, 0); GSingletonMono<LJTutorialManager>.Inst.enabled = true; });
 
             _Add("firstTimeLogin", () => user.bFirstTimeLogin.ToString(), s => { if (null != s) user.bFirstTimeLogin = bool.Parse(s); }).IsInstall = true;
             _Add("firstTimeGameServiceLogin", () => user.bFirstTimeGameServiceLogin.ToString(), s => { if (null != s) user.bFirstTimeGameServiceLogin = bool.Parse(s); }).IsInstall = true;

@@ -108,12 +108,20 @@ public class RunModeTests
     }
 
     [Fact]
-    public void FirstRunPlaysTheTutorialOnceAndItsProgressOutlivesARestart()
+    public void FirstRunPlaysTheTutorialOnceAndOnlyItsEndOutlivesARestart()
     {
         string strData;
+        // A quit while the second step's talk types...
         using (PlayerSession s = Lobby())
         {
             strData = s.dataPath;
+            s.Run("click LJUIMenu.OnClickStart", "wait 8", "click LJUITalk.OnClickNext", "wait 1");
+            Assert.NotNull(s.Screen("LJUITalk"));
+        }
+
+        // ...and the next start's run goes through Ready and Fly into the tutorial from its start.
+        using (PlayerSession s = Lobby(strData))
+        {
             s.Run("click LJUIMenu.OnClickStart", "wait 8");
             // The first step waits for the player's word with the run frozen.
             Assert.Equal("Tap the screen to jump up to the next floor!", s.Screen("LJUITalk")["uiLabelText"]);
