@@ -149,7 +149,7 @@ public class LobbyCharacterTests
 			s.Run("click LJUIMenu.OnClickCharacter", "wait 1");
 			Assert.Equal(5, User.userInfo.nSelCharID);
 			Assert.True(Card(5).goCheckSelect.activeSelf && Card(4).goCheck.activeSelf && Card(2).goCheck.activeSelf && !Card(3).goCheck.activeSelf);
-			TapCard(s, 5);
+			// It opens on the selected card, centred.
 			Assert.Equal("Green", s.Screen("LJUICharacter")["labelName"]);
 			Assert.Equal(LJUICharacter.E_ButtonState.Selected, UI<LJUICharacter>().btnState);
 			Assert.True(Card(5).goCheckSelect.activeSelf && Card(4).goCheck.activeSelf && Card(2).goCheck.activeSelf);

@@ -82,8 +82,32 @@ public class UICenterOnChild : MonoBehaviour
 {
 	public float springStrength = 8f;
 	GameObject mCentered;
+	UIScrollView mScrollView;
 
 	public GameObject centeredObject { get { return mCentered; } }
+
+	// As NGUI: centres on the nearest child when it starts (after UIGrid's layout) and whenever it is enabled again.
+	void Start() { Recenter(); }
+	void OnEnable() { if (mScrollView != null) Recenter(); }
+
+	// Springs to the active child nearest to the centre of the panel's clip region.
+	public void Recenter()
+	{
+		mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
+		if (mScrollView == null) return;
+		UIPanel p = mScrollView.panel;
+		Vector3 centre = p.transform.TransformPoint(new Vector3(p.baseClipRegion.x + p.clipOffset.x, p.baseClipRegion.y + p.clipOffset.y, 0f));
+		Transform closest = null;
+		float min = float.MaxValue;
+		foreach (Transform t in transform)
+		{
+			float d = (t.position - centre).sqrMagnitude;
+			if (!t.gameObject.activeInHierarchy || d >= min) continue;
+			min = d;
+			closest = t;
+		}
+		if (closest != null) CenterOn(closest);
+	}
 
 	// Springs the scroll view so that the target sits at the centre of the panel's clip region.
 	public void CenterOn(Transform target)
