@@ -72,6 +72,9 @@ public class LJStorage : GSingletonMono<LJStorage>
         // Saving stays off until the login scene has loaded again, so nothing older is written back.
         isEnabled = false;
 
+        // The old profile's scheduled notifications go with it, as a claim removes them.
+        GSingletonMono<GVBNotificationManager>.Inst.Remove(user.timeReward.strNotificationID);
+        GSingletonMono<GVBNotificationManager>.Inst.Remove(user.fortuneCookie.strNotificationID);
         user.Release();
         foreach (S_Field stField in fields)
             stField.set(null);

@@ -299,6 +299,8 @@ public class LobbyMenuTests
 		Assert.Equal(nFloor.ToString(), s.Screen("LJUIBestScore")["uiLabelScore"]);
 		Assert.NotEqual("1,000", s.Screen("LJUIState")["labelJelly"]);
 		Assert.Equal(3, user.userInfo.nSelCharID);
+		// A chest won as the daily mission's last fruit grants it: its notification waits beside the free gift's.
+		user.fortuneCookie.SetFortuneCookie();
 
 		int nCut = s.output.Length;
 		s.Run("click LJUIOption.OnClickResetAccount", "wait 1");
@@ -312,6 +314,9 @@ public class LobbyMenuTests
 		Assert.Equal("1,000", s.Screen("LJUIState")["labelJelly"]);
 		Assert.Equal(LJConfig.INIT_CHARID, user.userInfo.nSelCharID);
 		Assert.Equal(0, GSingletonMono<LJAchievementsManager>.Inst.GetProgress(LJCSVAchievements.E_TYPE.Play));
+		// The old player's notifications are gone: only the new player's free gift is scheduled.
+		string[] arrNotification = System.IO.File.ReadAllLines(System.IO.Path.Combine(s.dataPath, "notifications.txt"));
+		Assert.Equal(new[] { user.timeReward.strNotificationID + "\tLarva Climb: Your free gift is ready!" }, arrNotification.Select(l => l.Split(" @ ")[0]));
 		NoException(s);
 
 		// Saved so: a later start has the new player too.
