@@ -251,26 +251,32 @@ public class RunModeTests
     }
 
     [Fact]
-    public void SpeedPaysItsFloorRewardOnTheResult()
+    public void SpeedAndBombBugPayEveryFloorRewardOnTheResult()
     {
         using PlayerSession s = Lobby();
-        Mode(s, "Speed");
-        Assert.Equal("Climb fast and win rewards by floor", s.Screen("LJUIMenu")["uiLabelReward"]);
-        s.Run("click LJUIMenu.OnClickStart", "wait 8");
-        Dictionary<string, string> reward = s.Screen("LJUIIngameModeReward");
-        Assert.Equal("10", reward["labelFloor"]);
-        Assert.Equal("100", reward["labelAmount"]);
-        PlayTo(s, 10, 12);
-        int nFloor = GSingletonMono<LJMap>.Inst.floorNow;
-        Assert.True(nFloor >= 10 && nFloor < 30, "floors " + nFloor);
-        Assert.Equal("30", s.Screen("LJUIIngameModeReward")["labelFloor"]);
-        int nGold = GSingletonMono<LJStageManager>.Inst.gold;
+        // A silver pipe for each run (as if bought) warps it 50 floors up, past every reward row: 100, 300 and 500 gold.
+        GSingletonMono<LJUserManager>.Inst.SetItemAmount(5, 2);
+        int nGold = 1000;
+        foreach (string strMode in new[] { "Speed", "Bomb Bug" })
+        {
+            Mode(s, strMode);
+            s.Run("click LJUIMenu.OnClickStart", "wait 8");
+            Dictionary<string, string> reward = s.Screen("LJUIIngameModeReward");
+            Assert.Equal("10", reward["labelFloor"]);
+            Assert.Equal("100", reward["labelAmount"]);
+            s.Run("click LJUIIngameBoosterStart.OnClickUse");
+            Play(s, 0);
+            int nFloor = GSingletonMono<LJMap>.Inst.floorNow;
+            Assert.True(nFloor >= 50, strMode + " floors " + nFloor);
+            nGold += GSingletonMono<LJStageManager>.Inst.gold + 900;
 
-        Dictionary<string, string> result = ToResult(s);
-        Assert.Equal("100", result["labelModeReward"]);
-        Assert.False(result.ContainsKey("labelRival"));
-        s.Run("click LJUIResult.OnClickHome", "wait 10");
-        Assert.Equal(1000 + nGold + 100, Number(s.Screen("LJUIState")["labelJelly"]));
+            Dictionary<string, string> result = ToResult(s);
+            Assert.Equal("900", result["labelModeReward"]);
+            Assert.False(result.ContainsKey("labelRival"));
+            s.Run("click LJUIResult.OnClickHome", "wait 10");
+            Assert.Equal(nGold, Number(s.Screen("LJUIState")["labelJelly"]));
+            Assert.Equal("30", s.Screen("LJUIState")["labelJewel"]);
+        }
         Assert.DoesNotContain("[Exception]", s.output);
     }
 }
