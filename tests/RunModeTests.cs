@@ -276,6 +276,8 @@ public class RunModeTests
             Play(s, 0);
             int nFloor = GSingletonMono<LJMap>.Inst.floorNow;
             Assert.True(nFloor >= 50, strMode + " floors " + nFloor);
+            // Every row taken, the panel shows none.
+            Assert.False(s.Screen("LJUIIngameModeReward").ContainsKey("labelFloor"));
             nGold += GSingletonMono<LJStageManager>.Inst.gold + 900;
 
             Dictionary<string, string> result = ToResult(s);
