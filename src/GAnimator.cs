@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Watches every layer of an Animator each frame and reports clip enter, update, loop and end by
-/// clip name; one shared clip name serves all layers.
+/// clip name; each layer keeps its own clip name and time.
 /// </summary>
 public class GAnimator : MonoBehaviour
 {
@@ -87,6 +87,8 @@ public class GAnimator : MonoBehaviour
     }
 
     private string 								m_strClipName = string.Empty;
+    private List<string> 						m_listClipName = new List<string>();
+    private List<float> 						m_listNormalizedTime = new List<float>();
     private Dictionary<string, bool> 			m_hashEndAnimation = new Dictionary<string, bool>();
 
     private Dictionary<string, int> 			m_hashLoopCount = new Dictionary<string, int>();
@@ -113,6 +115,13 @@ public class GAnimator : MonoBehaviour
         for (int i = 0; i < animator.layerCount; ++i)
         {
             AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(i);
+            while (m_listClipName.Count <= i)
+            {
+                m_listClipName.Add(string.Empty);
+                m_listNormalizedTime.Add(0.0f);
+            }
+            m_strClipName = m_listClipName[i];
+            normalizedTime = m_listNormalizedTime[i];
 
             // short name hash changed
             if (listShortNameHash[i] != info.shortNameHash)
@@ -178,6 +187,9 @@ public class GAnimator : MonoBehaviour
                     m_callbackUpdate(m_strClipName, info.normalizedTime, info.length);
                 }
             }
+
+            m_listClipName[i] = m_strClipName;
+            m_listNormalizedTime[i] = normalizedTime;
         }
     }
 
@@ -186,6 +198,10 @@ public class GAnimator : MonoBehaviour
         // Enabling again forgets the current clip and end flags, but loop counts and the per-layer
         // hashes are kept.
         m_strClipName = string.Empty;
+        for (int i = 0; i < m_listClipName.Count; ++i)
+        {
+            m_listClipName[i] = string.Empty;
+        }
         m_hashEndAnimation.Clear();
     }
 
