@@ -143,6 +143,12 @@ public class GCameraEvent : MonoBehaviour
 		}
 		
 		StopAllCoroutines();
+		
+		if( null != m_coroutineUI )
+		{
+			Time.timeScale = m_fTimeScale;
+			m_coroutineUI = null;
+		}
 	}
 	
 	public void Release()
@@ -238,13 +244,14 @@ public class GCameraEvent : MonoBehaviour
 	{
 		// Time scale is saved before any pop-up can set it to zero, so it can be restored
 		// afterwards.
-		m_fTimeScale = Time.timeScale;
-		m_uiPlay = ui;
-		
 		if( null != m_coroutineUI )
 		{
 			StopCoroutine( m_coroutineUI );
+			Time.timeScale = m_fTimeScale;
 		}
+		
+		m_fTimeScale = Time.timeScale;
+		m_uiPlay = ui;
 		
 		m_coroutineUI = StartCoroutine( OnPlayUI( ui, fDelay, fDuration, IsTimeStop ) );
 	}
