@@ -42,9 +42,12 @@ public class GCameraShake : MonoBehaviour
 			{
 				m_IsShake = value;
 				
-				// The rest position is captured only when the state changes, so retriggering
-				// mid-shake keeps the original rest position.
-				m_vPos = tmCache.localPosition;
+				// The rest position is captured only when shaking starts, so retriggering
+				// mid-shake keeps the original rest position. Stopping returns to rest.
+				if( true == value )
+					m_vPos = tmCache.localPosition;
+				else
+					tmCache.localPosition = m_vPos;
 			}
 			
 			if( true == value )
