@@ -292,6 +292,12 @@ IEnumerator OnPlaySound(string strAniState, S_Data stData, Transform tmParent, f
 
 			if(null != onAddParticle)
 				onAddParticle(null, sound);
+			else if (true == stData.IsLoop)
+			{
+				if (null != m_soundLoop)
+					m_soundLoop.Destroy();
+				m_soundLoop = sound;
+			}
 		}
 	}
 }
@@ -344,7 +350,7 @@ public void OnAniStateUpdate(string strAniState, float fNormalizedTime, float fL
 		{
 			GParticleManager.S_Data stParticle = GSingletonMono<GParticleManager>.Inst.Add(m_stEffect.strPrefab, m_stEffect.tmParent);
 
-			if (true == m_stEffect.IsWorldPos)
+			if (true == m_stEffect.IsWorldPos && null != stParticle.go)
 				stParticle.go.transform.parent = GSingletonMono<GParticleManager>.Inst.transform;
 
 			// Only looping particles are kept, so only they get removed on the next state or on
