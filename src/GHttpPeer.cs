@@ -14,6 +14,7 @@ public class GHttpPeer : MonoBehaviour
 
 	protected	WWWForm		m_wForm		= null;			// form data
 	protected	WWW			m_www		= null;			// http data
+	protected	Coroutine	m_coWaiting	= null;			// response waiter
 	protected	string		m_strURL	= string.Empty;	// URL
 	protected	float		m_fTimeOut	= 30.0f;		// 타임 아웃.
 	
@@ -86,7 +87,7 @@ public class GHttpPeer : MonoBehaviour
 
         if (m_IsRecv == false)
         {
-            StopCoroutine("_WaitingForResponse");
+            if (null != m_coWaiting) StopCoroutine(m_coWaiting);
         }
         m_IsRecv = false;
 		
@@ -98,7 +99,7 @@ public class GHttpPeer : MonoBehaviour
 		else {
 			m_www = new WWW(strURL);
 		}
-		StartCoroutine( _WaitingForResponse(m_www, m_SuccessCB, m_FailedCB) );
+		m_coWaiting = StartCoroutine( _WaitingForResponse(m_www, m_SuccessCB, m_FailedCB) );
 	}
 
 	public void SetCallback(func SuccessCB, func FailedCB)
