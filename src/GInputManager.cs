@@ -188,7 +188,7 @@ public class GInputManager : GSingletonMono<GInputManager> {
 				{
 					// With one dragging pointer, the pair is record 0 and record 1 in both cases;
 					// only the choice of which is "first" changes.
-					nSecondID = (nFirstID == m_listDrag[0]) ? nSecondID : nFirstID ;
+					if(m_listDrag[0] == nSecondID) { nSecondID = nFirstID; nFirstID = m_listDrag[0]; }
 				}
 
 				InputInfo first		= m_listInfo[nFirstID];
