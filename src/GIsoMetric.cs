@@ -83,9 +83,9 @@ public class GIsoMetric
 	public static Vector2 GetWallIdx2Sel(int nIndex, int nMaxHeight)
 	{
 		// Walls go up the y=0... side first: indices below nMaxHeight map to x=0, y counting down;
-		// higher ones to y=0, x counting up. With nMaxHeight 3, index 0 is (0,2), index 4 is
+		// higher ones to y=0, x counting up. With nMaxHeight 3, index 0 is (0,2), index 3 is
 		// (1,0).
-		int nX = nMaxHeight < nIndex ? nIndex - nMaxHeight : 0;
+		int nX = nMaxHeight <= nIndex ? nIndex - nMaxHeight + 1 : 0;
 		int nY = nMaxHeight > nIndex ? nMaxHeight - nIndex - 1 : 0;
 		return new Vector2(nX, nY);
 	}
