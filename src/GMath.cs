@@ -66,7 +66,7 @@ public class GMath
 
 	/// <summary>
 	/// Rotates a nSizeX by nSizeY layout string by 90*nDir degrees; cells not written stay '0'. For
-	/// nDir 1 or 3 the target index still uses nSizeX as row width, so it only fits square layouts.
+	/// nDir 1 or 3 the target index uses nSizeY as row width, since the rotated layout is nSizeY wide.
 	/// </summary>
 	public static string GetRotate(int nDir, string strBlock, int nSizeX, int nSizeY)
 	{
@@ -83,7 +83,7 @@ public class GMath
 			for(int x = 0 ; x < nSizeX ; ++x)
 			{
 				_GeSelRotate(ref nRX , ref nRY, x, y, nDir, nSizeX, nSizeY);
-				chPos[nRX + nRY*nSizeX] = strBlock[x + y * nSizeX];
+				chPos[nRX + nRY*((nDir == 1 || nDir == 3) ? nSizeY : nSizeX)] = strBlock[x + y * nSizeX];
 			}
 		}
         return new string(chPos);
