@@ -133,8 +133,8 @@ public class GNavMeshAgent : MonoBehaviour
 	void OnEnable()
 	{
 		if(null != gPosition) {
-			// Assigning position also disables and re-enables the agent around the move and resets
-			// destination to the same point.
+			// Assigning position also disables the agent around the move, restores it per the
+			// navMeshEnabled and stop settings, and resets destination to the same point.
 			position = gPosition.GetPos();
 		}
 	}
@@ -215,7 +215,7 @@ public class GNavMeshAgent : MonoBehaviour
 							m_listSearch.Add(vSearchPos);
 
 							// 다음 각도 설정.
-							fAngle	+= Mathf.Atan2((raduis + fObjRaduis) * 0.5f * 0.5f, target.raduis) * Mathf.Rad2Deg * 2.0f;
+							fAngle	+= Mathf.Atan2((raduis + fObjRaduis) * 0.5f * 0.5f, fDistance) * Mathf.Rad2Deg * 2.0f;
 							nAngleCnt++;
 
 							if(fHalfAngle <= fAngle) {
@@ -295,7 +295,7 @@ public class GNavMeshAgent : MonoBehaviour
 							} else {
 								vDirNormal = vDir.normalized;
 							}
-							vPos -= vDirNormal.normalized * (vDir.magnitude - (m_fRaduis + pObject.raduis));
+							vPos -= vDirNormal.normalized * ((m_fRaduis + pObject.raduis) - vDir.magnitude);
 
 							if(true == IsValidPos(vPos)) {
 								destination = vPos;
@@ -335,7 +335,7 @@ public class GNavMeshAgent : MonoBehaviour
 			}
 
 			// Move callbacks fire only on transitions between moving and stopped, not every frame.
-			if(m_fMovement != fOldMovement) {
+			if(Mathf.Approximately(m_fMovement, 0.0f) != Mathf.Approximately(fOldMovement, 0.0f)) {
 				// 이동 종료.
 				if(Mathf.Approximately(m_fMovement, 0.0f)) {
 					if(null != m_callbackMoveExit) {
@@ -363,7 +363,7 @@ public class GNavMeshAgent : MonoBehaviour
 	{
 		// 네비메쉬가 있다면 네비메쉬값 리턴.
 		NavMeshHit hit;
-		if(true == navMeshAgent.Raycast(position, out hit)) {
+		if(true == NavMesh.SamplePosition(position, out hit, navMeshAgent.radius, NavMesh.AllAreas)) {
 			return hit.mask;
 		}
 		return 0;
@@ -619,7 +619,9 @@ public class GNavMeshAgent : MonoBehaviour
 				m_fHeight = value;
 				// 높이를 스케일로 나눈 값을 베이스오프셋으로 설정시 스케일 수정에 무관하게 사용 가능.
 				navMeshAgent.baseOffset = value / tmCache.lossyScale.y;
-				gPosition.height		= value;
+				if(null != gPosition) {
+					gPosition.height	= value;
+				}
 			}
 		}
 	}
@@ -647,7 +649,7 @@ public class GNavMeshAgent : MonoBehaviour
 			}
 			tmCache.position = value;
 			if(null != navMeshAgent) {
-				navMeshAgent.enabled = true;
+				navMeshAgent.enabled = (true == navMeshEnabled && false == m_IsStop);
 			}
 
 			destination = value;
