@@ -109,6 +109,8 @@ public class GSoundManager : GSingletonMono<GSoundManager>
 				listSound.RemoveAt(nCount);
 			else if (false == cached.gameObject.activeSelf)
 			{
+				if (null != tmParent)
+					cached.transform.position = tmParent.position;
 				return cached;
 			}
 		}
