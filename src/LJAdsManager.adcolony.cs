@@ -189,7 +189,7 @@ public class LJAdsManager : GSingletonMono< LJAdsManager >
 
 		// On error the same reward and callback are retried on the next network; if none is ready,
 		// Show returns false and the callback is never invoked.
-		if(error)
+		if(error && m_onShowAdCB != null)
 			Show(m_nRewardQty, m_onShowAdCB);
 		else if (m_onShowAdCB != null)
 		{
