@@ -124,9 +124,9 @@ public class LJLoading : MonoBehaviour
                 __strLanguage = "Spanish";
                 break;
             case SystemLanguage.Indonesian: // 인도네시아어
-                // This value is spelled differently from the "Indonesia" font key registered
+                // This value matches the "Indonesia" font key registered
                 // above.
-                __strLanguage = "Indoneisa";
+                __strLanguage = "Indonesia";
                 break;
             case SystemLanguage.Thai: // 태국어
                 __strLanguage = "Thai";
