@@ -751,9 +751,9 @@ public class LJMap : GSingletonMono<LJMap>
 
 		wall.tmCache.localPosition = vPos;
 		wall.tmCache.localRotation = Quaternion.Euler(vRot);
-		// The floor comes from m_nLoadedFloor, not nFloorID, so a wall made through CreateWall for
-		// another floor is tagged with the floor currently loading.
-		wall.floorID = m_nLoadedFloor;
+		// The floor comes from nFloorID, so a wall made through CreateWall for another floor is
+		// tagged with that floor.
+		wall.floorID = nFloorID;
 		wall.data = data;
 		wall.gameObject.SetActive(true);
 
