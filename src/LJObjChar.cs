@@ -1348,7 +1348,7 @@ public class LJObjChar : LJObject
         // At least GROUND_LOCAL_Y is checked even on near-zero frames, so a slow fall still
         // registers the landing.
         float   fCheckDist  = Mathf.Max(GROUND_LOCAL_Y, fDistance);
-        Vector3 vCheckPos   = tmCache.position - GSingletonMono<LJStageManager>.Inst.mapCamera.scrollDir * fCheckDist;
+        Vector3 vCheckPos   = tmCache.position;
         Vector3 vHitPos     = Vector3.zero;
 
         LJObjMapGround  ground  = _FindGroundPos(out vHitPos, vCheckPos, -GSingletonMono<LJStageManager>.Inst.mapCamera.scrollDir, 0.0f);
