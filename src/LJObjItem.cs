@@ -387,7 +387,11 @@ public class LJObjItem : LJObject
 		// Types not listed fall back to the plain base item.
 		if (null == script)
 		{
-			script = go.AddComponent<LJObjItem>();
+			script = go.GetComponent<LJObjItem>();
+			if (null == script)
+			{
+				script = go.AddComponent<LJObjItem>();
+			}
 		}
 		
 		GCommon.SetLayer(script.gameObject, LayerMask.NameToLayer("Item"));
