@@ -51,10 +51,12 @@ public class LJObjItemCreateCoin : LJObjItem
 			return false;
 		}
 		LJObjItem objCoin = GSingletonMono<LJMap>.Inst.CreateItem(data.nValue, floorID + 1, vPos, Vector3.zero, false);
-		if (null != objCoin)
+		if (null == objCoin)
 		{
-			objCoin.targetPos = vPos + vDir.normalized * fDistance;
+			fDistance += fStep;
+			return true;
 		}
+		objCoin.targetPos = vPos + vDir.normalized * fDistance;
 		
 		// The coin at distance 0 moves at once; the others wait 0.3 s.
 		if (Mathf.Approximately(fDistance, 0f))
