@@ -256,8 +256,7 @@ public class LJObjObstacle : LJObject
         bool IsExit         = false;
         while(false == IsExit)
         {
-            // The delta is sampled once per cycle and reused for every frame of the duration and
-            // delay waits.
+            // The delta is sampled again on every frame of the duration and delay waits.
             float fDeltaTime    = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
 
             _CreateAlert();
@@ -265,6 +264,7 @@ public class LJObjObstacle : LJObject
             float fDuration     = dataAlert.fDuration;
             while(0.0f < fDuration)
             {
+                fDeltaTime      = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
                 fDuration       -= fDeltaTime;
                 yield return null;
             }
@@ -279,6 +279,7 @@ public class LJObjObstacle : LJObject
                 float fDelay        = dataAlert.fDelay;
                 while(0.0f < fDelay)
                 {
+                    fDeltaTime      = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
                     fDelay          -= fDeltaTime;
                     yield return null;
                 }
