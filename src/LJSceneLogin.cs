@@ -61,7 +61,7 @@ public class LJSceneLogin : MonoBehaviour
 			GSingletonMono<GVBGameServicesManager>.Inst.Login( new AuthenticationCompletion(OnGameServiceLoginCB) , 10f );
 		}
 		else {
-			m_nCompleteCount ++;
+			OnGameServiceLoginCB( true, null );
 		}
 		
 		// 마켓 결제 인증
