@@ -615,18 +615,15 @@ public class LJStageManager : GSingletonMono<LJStageManager>
     }
 
     /// <summary>
-    /// The status is the sum of the character, pet, item and upgrade stats. The character and pet
-    /// used here are the ones loaded before this call, because Init() below destroys and reloads
-    /// them.
+    /// The status is the sum of the character, pet, item and upgrade stats. The character stats
+    /// come from the selected character's CSV row, and the pet used here is the one loaded before
+    /// this call, because Init() below destroys and reloads them.
     /// </summary>
     public void Init(LJStatus statusItem, LJStatus statusUpgrade)
     {
         m_status = LJStatus.zero;
 
-        if (null != m_objChar)
-        {
-            m_status += m_objChar.data.status;
-        }
+        m_status += GSingleton<LJCSVManager>.Inst.character.GetData(GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID).status;
 
         if (null != m_objPet)
         {

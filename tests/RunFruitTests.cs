@@ -38,7 +38,7 @@ public class RunFruitTests
 	}
 
 	// A run whose first fruit is planned on floor 51, where the mega box's star jump lands. The floor is drawn at the run's
-	// start; seed 188 plans it there, but the first session of a test process draws differently, so it is tried twice.
+	// start; seed 199 plans it there, but the first session of a test process draws differently, so it is tried twice.
 	static PlayerSession FruitRun()
 	{
 		for (int n = 0; n < 2; n++)
@@ -46,12 +46,12 @@ public class RunFruitTests
 			PlayerSession s = new PlayerSession();
 			s.ToLobby();
 			GSingletonMono<LJTutorialManager>.Inst.currentID = 3;
-			UnityEngine.Random.InitState(188);
+			UnityEngine.Random.InitState(199);
 			s.Run("click LJUIMenu.OnClickStart", "wait 6");
 			if (51 == FruitFloor()) return s;
 			s.Dispose();
 		}
-		throw new Exception("seed 188 plans no fruit on floor 51");
+		throw new Exception("seed 199 plans no fruit on floor 51");
 	}
 
 	static bool Lit(UISprite sp) { return sp.gameObject.activeInHierarchy && 1f == sp.color.a; }

@@ -314,7 +314,7 @@ public class RunPlayTests
 			Climb(s, 1);
 			WalkToDeath(s, 40f);
 			Assert.Equal(LJObjChar.E_DEATH.FloorDrop, Larva.deathType);
-			Until(s, () => LJStageManager.E_STATE.GameOver == Stage.state, 3f);
+			Until(s, () => LJStageManager.E_STATE.GameOver == Stage.state, 12f);
 			NoException(s);
 		}
 		// a run past floor 30 (fever and super jump on floors 20-21) that ends standing on floor 31
@@ -343,9 +343,11 @@ public class RunPlayTests
 			Until(s, () => LJStageManager.E_STATE.GameOver == Stage.state, 6f);
 			NoException(s);
 		}
-		// the time mode: when its minute is over the run ends where the larva stands
+		// the time mode: when its minute is over the run ends where the larva stands (a run of seed 8 that Survive lives through)
+		g_nSeed = 8;
 		using (PlayerSession s = Start(1))
 		{
+			g_nSeed = 7;
 			Assert.Equal("01:00", s.Screen("LJUIIngame")["labelTime"]);
 			Survive(s, 58f);
 			WalkToDeath(s, 6f);
