@@ -179,6 +179,11 @@ public class LJTutorialManager : GSingletonMono<LJTutorialManager>
         GSingletonMono<GUIManager>.Inst.Get<GUIGuideRect>().Show(false);
         GSingletonMono<GUIManager>.Inst.Get<GUIGuideArrow>().Show(false);
 
+        // A run that never yielded is still inside Update's StartCoroutine, which stores the
+        // handle after this returns; yield once so that handle is stored before it is cleared.
+        if (null == m_coroutine)
+            yield return null;
+
         // Advancing currentID also clears m_listCSV through the setter, so the next Update loads
         // the following tutorial's rows; the explicit null below keeps that true even if the
         // setter ever skipped it.
