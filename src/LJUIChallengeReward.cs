@@ -40,6 +40,7 @@ public class LJUIChallengeReward : GUIBase
 		{
 			GSingletonMono<GIgawManager>.Inst.retention("collect_reward");
 			eState = E_STATE.Open;
+			goDouble.SetActive(true);
 			UpdateInfo();
 		}
 		else

@@ -280,6 +280,12 @@ public class LobbyShopTests
 			// The next mission completed in this run wins a new chest.
 			Assert.Contains("[Notifications] scheduled \"Larva Climb\" in 10800 s", WinCookie(s));
 			Assert.Equal(1, User.fortuneCookie.FortuneCookie.nID);
+			// Shown again as on the way back from that run and paid early too, its reward offers the double again.
+			GameObject goSlot = GSingletonMono<GUIManager>.Inst.Get<LJUIChallengeRewardItem>().gameObject;
+			goSlot.SetActive(false);
+			goSlot.SetActive(true);
+			s.Run("click LJUIChallengeRewardItem.OnClickSlot", "click LJUIMessageBox.OnClickOK", "wait 1.2");
+			Assert.True(GSingletonMono<GUIManager>.Inst.Get<LJUIChallengeReward>().goDouble.activeSelf);
 			NoFault(s);
 		}
 	}
