@@ -573,6 +573,8 @@ public class LJUICharacter : GUIBase
 		{
 			uiLabelAbillity.text = Localization.Get("none");
 			uiLabelPassive.text = Localization.Get("none");
+			labelPrice.text = m_sCharData.nPrice.ToString("N0");
+			labelCash.text = m_sCharData.nCash.ToString("N0");
 			uiSpritePassive.gameObject.SetActive(false);
 			goLevel.SetActive(false);
 		}

@@ -174,6 +174,9 @@ public class LobbyCharacterTests
 		TapCard(s, 4);
 		Assert.True(Enabled(ui.uiButtonBuy));
 		s.Run("click LJUICharacter.OnClickBuy", "wait 0.2");
+		// A card without a skill shows its own donut price (none), not the last card's (Blue's 20).
+		TapCard(s, 5);
+		Assert.Equal("0", s.Screen("LJUICharacter")["labelCash"]);
 
 		// A tap on an owned card off the centre only scrolls; an unowned centred card is not selected.
 		TapCard(s, 2);
