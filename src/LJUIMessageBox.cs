@@ -119,30 +119,33 @@ public class LJUIMessageBox : GUIBase
     }
 
     /// <summary>
-    /// Hiding the box drops the OK callback, so a callback set before an earlier hide never fires
-    /// on a later OK.
+    /// Hiding the box drops the OK and No callbacks, so a callback set before an earlier hide never
+    /// fires on a later click.
     /// </summary>
     public override void OnDisable()
     {
         base.OnDisable();
 
         m_callbackOK = null;
+        m_callbackNo = null;
         
     }
 
     /// <summary>
-    /// The callback runs before the box hides and is cleared after, so the same callback cannot
-    /// fire twice for one showing.
+    /// The callback is cleared and the box hidden before the callback runs, so the same callback
+    /// cannot fire twice for one showing and the callback may show the box again.
     /// </summary>
     public void OnClickOK()
     {
-        if (m_callbackOK != null)
-        {
-            m_callbackOK();
-            m_callbackOK = null;
-        }
+        Func callback = m_callbackOK;
+        m_callbackOK = null;
 
         Show(false, GUIBase.E_SHOW_TYPE.Hide);
+
+        if (callback != null)
+        {
+            callback();
+        }
     }
 
     /// <summary>
