@@ -262,7 +262,7 @@ public class LJUIRank : GUIBase
         yield return new WaitForEndOfFrame();
         // Player near the bottom, fewer than 7 rows after them: scroll to the end. For example, 10
         // rows give (10-4)*110-365-42 = 253.
-        if (nRankCount - nRank < 7)
+        if (nRankCount > 7 && nRankCount - nRank < 7)
         {	// 2016.06.02 겹치면 표시가 잘림으로 내려준다.
             uiScrollView.panel.clipOffset -= Vector2.up * ((nRankCount - 4) * 110 - 365 - 42);
             uiScrollView.transform.localPosition += Vector3.up * ((nRankCount - 4) * 110 - 365 - 42);
