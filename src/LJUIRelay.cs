@@ -232,8 +232,6 @@ public class LJUIRelay : GUIBase
         {
             enabled = false;
             colliderButtonFree.enabled = false;
-            
-            GSingletonMono<LJAdsManager>.Inst.Show((int)LJAdsManager.E_TYPE.Revive, new LJAdsManager.funcShowAd(OnAdsMovieCB));
         }
 		else
 		{
