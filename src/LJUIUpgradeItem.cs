@@ -66,7 +66,14 @@ public class LJUIUpgradeItem : GUIBase
         {
             return;
         }
-        GSingletonMono<LJUserManager>.Inst.userInfo.nGold -= data.nGold;
+        if (LJCSVUpgrade.E_PRICETYPE.Cash == data.ePriceType)
+        {
+            GSingletonMono<LJUserManager>.Inst.userInfo.nCash -= data.nCash;
+        }
+        else
+        {
+            GSingletonMono<LJUserManager>.Inst.userInfo.nGold -= data.nGold;
+        }
         GSingletonMono<LJUserManager>.Inst.UpgradeLevel(data.eType);
         // The level is read after UpgradeLevel, so the notice shows the new level.
         GSingletonMono<GUIManager>.Inst.Get<LJUIUpgradeComplete>().ShowUpgrade(data.strName, GSingletonMono<LJUserManager>.Inst.GetUpgradeLevel(this.type).ToString());
