@@ -79,7 +79,7 @@ public class LobbyShopTests
 	}
 
 	//---------------------------------------------------------------------------------------------
-	// Shop (J17)
+	// Shop
 
 	[Fact]
 	public void ShopTabsShowTheirPagesAndPaidItemsStayDisabledWithoutLicence()
@@ -149,7 +149,7 @@ public class LobbyShopTests
 	}
 
 	//---------------------------------------------------------------------------------------------
-	// Free items (J18)
+	// Free items
 
 	[Fact]
 	public void FreeItemsGiveTheFirstAdBonusThenAChestAndAVisitedLinkOnce()
@@ -213,7 +213,7 @@ public class LobbyShopTests
 	}
 
 	//---------------------------------------------------------------------------------------------
-	// Daily challenge (J10), fortune-cookie chest (J11), time reward (J12)
+	// Daily challenge, fortune-cookie chest, time reward
 
 	[Fact]
 	public void ChallengePanelShowsTheMissionFruitsLitOnceCollected()
