@@ -19,8 +19,7 @@ public class LJUITitle : GUIBase
 		{
 			return;
 		}
-		bool flag = 0 >= this.inputText.value.Length;
-		if (flag)
+		if (0 >= this.inputText.value.Length)
 		{
 			this.buttonOk.state = UIButtonColor.State.Disabled;
 			this.buttonOk.enabled = false;
@@ -30,15 +29,14 @@ public class LJUITitle : GUIBase
 			string text = this.inputText.value;
 			// Sixteen UTF-16 bytes is eight code units. Past that, the last character is dropped
 			// once per frame until the input fits.
-			bool flag2 = 16 < System.Text.Encoding.Unicode.GetBytes(text).Length;
-			if (flag2)
+			if (16 < System.Text.Encoding.Unicode.GetBytes(text).Length)
 			{
-				string text2 = string.Empty;
+				string textShort = string.Empty;
 				for (int i = 0; i < text.Length - 1; i++)
 				{
-					text2 += text[i].ToString();
+					textShort += text[i].ToString();
 				}
-				this.inputText.value = text2;
+				this.inputText.value = textShort;
 			}
 			this.buttonOk.state = UIButtonColor.State.Normal;
 			this.buttonOk.enabled = true;

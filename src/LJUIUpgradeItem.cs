@@ -28,22 +28,19 @@ public class LJUIUpgradeItem : GUIBase
 	public override void Show(bool IsShow, GUIBase.E_SHOW_TYPE eType = GUIBase.E_SHOW_TYPE.Hide)
 	{
 		base.Show(IsShow, eType);
-		bool flag = IsShow;
-		if (flag)
+		if (IsShow)
 		{
 			LJCSVUpgrade.S_Data data = GSingleton<LJCSVManager>.Inst.upgrade.GetData(this.type, GSingletonMono<LJUserManager>.Inst.GetUpgradeLevel(this.type));
 			this.labelName.text = Localization.Get(data.strName);
 			this.labelInfo.text = Localization.Get(data.strInfo);
 			this.spriteUpgrade.spriteName = data.strSprite;
-			bool flag2 = LJCSVUpgrade.E_PRICETYPE.Gold == data.ePriceType;
-			if (flag2)
+			if (LJCSVUpgrade.E_PRICETYPE.Gold == data.ePriceType)
 			{
 				this.spritePrice.spriteName = "ic_gold";
 			}
 			else
 			{
-				bool flag3 = LJCSVUpgrade.E_PRICETYPE.Cash == data.ePriceType;
-				if (flag3)
+				if (LJCSVUpgrade.E_PRICETYPE.Cash == data.ePriceType)
 				{
 					this.spritePrice.spriteName = "ic_gold";
 				}
@@ -93,8 +90,7 @@ public class LJUIUpgradeItem : GUIBase
 		{
 			// The first upgradeLevel segments light up. At level 2 with six segments, two are on
 			// and four are off.
-			bool flag = i < upgradeLevel;
-			if (flag)
+			if (i < upgradeLevel)
 			{
 				this.arrGoGage[i].SetActive(true);
 			}
