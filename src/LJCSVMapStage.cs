@@ -52,7 +52,7 @@ public class LJCSVMapStage {
     }
     /////////////////////////////////////////////////////////////
     public void UpdateBG(Vector3 vScrollDelta) {
-        bool b = false;
+        bool IsFoundLive = false;
         // Walks from the newest stage backwards. Inactive backgrounds are dropped from their
         // stage, and the walk stops at the first stage without one once a live one has been found.
         for( int i = m_listData.Count; 0 < i; ) {
@@ -60,10 +60,10 @@ public class LJCSVMapStage {
             if( null != stData.mapBG ) {
                 if( stData.mapBG.gameObject.activeSelf ) {
                     stData.mapBG.UpdateBG(vScrollDelta);
-                    b = true;
+                    IsFoundLive = true;
                 } else stData.mapBG = null;
             }
-            else if( b ) break;
+            else if( IsFoundLive ) break;
         }
     }
     /////////////////////////////////////////////////////////////
