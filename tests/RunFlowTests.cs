@@ -5,10 +5,10 @@ using Xunit;
 
 public class RunFlowTests
 {
-    static int Number(string strText) { return int.Parse(strText.Replace(",", "").Replace("F", "").Trim()); }
+    internal static int Number(string strText) { return int.Parse(strText.Replace(",", "").Replace("F", "").Trim()); }
     static LJUserManager User { get { return GSingletonMono<LJUserManager>.Inst; } }
     static LJStageManager Stage { get { return GSingletonMono<LJStageManager>.Inst; } }
-    static int Floor(PlayerSession s) { return Number(s.Screen("LJUIIngame")["labelFloor"]); }
+    internal static int Floor(PlayerSession s) { return Number(s.Screen("LJUIIngame")["labelFloor"]); }
 
     // The first run's tutorial talks are clicked away (each line takes two clicks).
     static void Talks(PlayerSession s)
@@ -17,7 +17,7 @@ public class RunFlowTests
     }
 
     // From the lobby into a run of the mode (the lobby's Next arrow nMode times), until play starts.
-    static void StartRun(PlayerSession s, int nMode)
+    internal static void StartRun(PlayerSession s, int nMode)
     {
         for (int i = 0; i < nMode; i++) s.Run("click LJUIMenu.OnClikNext", "wait 0.5");
         Assert.Contains("[Scene] ScenePlay", s.Run("click LJUIMenu.OnClickStart", "wait 2"));
@@ -32,7 +32,7 @@ public class RunFlowTests
     }
 
     // Taps (clearing talks) until the character dies and the continue offer shows.
-    static void TapToDeath(PlayerSession s)
+    internal static void TapToDeath(PlayerSession s)
     {
         for (int i = 0; i < 160 && null == s.Screen("LJUIRelay"); i++) { Talks(s); s.Run("tap", "wait 0.25"); }
         // A frame for the offer to write its labels.
