@@ -256,15 +256,13 @@ public class LJObjObstacle : LJObject
         bool IsExit         = false;
         while(false == IsExit)
         {
-            // The delta is sampled again on every frame of the duration and delay waits.
-            float fDeltaTime    = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
-
             _CreateAlert();
             // 경고이펙트 유지시간
             float fDuration     = dataAlert.fDuration;
             while(0.0f < fDuration)
             {
-                fDeltaTime      = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+                // The delta is sampled on every frame of the duration and delay waits.
+                float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
                 fDuration       -= fDeltaTime;
                 yield return null;
             }
@@ -279,7 +277,7 @@ public class LJObjObstacle : LJObject
                 float fDelay        = dataAlert.fDelay;
                 while(0.0f < fDelay)
                 {
-                    fDeltaTime      = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+                    float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
                     fDelay          -= fDeltaTime;
                     yield return null;
                 }
