@@ -18,6 +18,7 @@ public class LJBuffMoveSpeed : LJBuff
     {
         base.OnStart();
 
+        m_stParticle = GParticleManager.Inst.Add( "Prefabs/Effect/Effect_Buff_MoveSpeed", null );
         // Attaches the effect to the character so it follows its movement.
         m_stParticle.go.transform.parent        = LJStageManager.Inst.objChar.tmCache;
         m_stParticle.go.transform.localPosition = Vector3.zero;

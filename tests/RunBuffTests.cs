@@ -87,6 +87,10 @@ public class RunBuffTests
 		Climb(s, 7);
 		Until(s, () => LJObjChar.E_DEATH.Total != Larva.deathType, 8f);
 		Assert.Equal(7, Map.floorNow);
+
+		// a character skill's move-speed buff carries its effect on the larva
+		GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.MoveSpeed, 1f);
+		Assert.Contains(Larva.tmCache.GetComponentsInChildren<ParticleSystem>(), p => p.gameObject.name.StartsWith("Effect_Buff_MoveSpeed"));
 		NoException(s);
 	}
 }
