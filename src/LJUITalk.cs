@@ -51,8 +51,9 @@ public class LJUITalk						: GUIBase
 			{
 				m_nID = value;
 				m_listData = GSingleton<LJCSVManager>.Inst.talk.GetData(m_nID);
-				m_nSel = 0;
 			}
+			// The same talk assigned again starts from its first line.
+			m_nSel = 0;
 		}
 	}
 

@@ -145,6 +145,13 @@ public class RunModeTests
             s.Run("click LJUITalk.OnClickNext", "wait 1");
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal("1", s.Screen("LJUIIngame")["labelFloor"]);
+            // The same talk shown again starts from its first line.
+            LJUITalk talk = GSingletonMono<GUIManager>.Inst.Get<LJUITalk>();
+            talk.id = 3;
+            talk.Show(true);
+            s.Run("wait 2");
+            Assert.Equal("Coins fill the fever gauge. Fill it to grow giant!", s.Screen("LJUITalk")["uiLabelText"]);
+            s.Run("click LJUITalk.OnClickNext");
 
             // No step is left for the rest of the run, which ends in Classic's result.
             Assert.Equal(0, Play(s));
