@@ -49,6 +49,9 @@ public void Connect(string strIP, int nPort) {
         IPAddress[] ips = Dns.GetHostAddresses(strIP) ;
         m_socket.Connect(ips[0], nPort) ;
     } catch (SocketException) {
+        // A refused or unresolved host leaves the socket unconnected, so nothing is received on it.
+        m_IsConnected = false ;
+        return ;
     }
 
 
