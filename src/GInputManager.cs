@@ -514,11 +514,12 @@ public class GInputManager : GSingletonMono<GInputManager> {
 
 		if(unpressed)
 		{
-			// Every release of a press gives a click, even after a drag; OnClick runs before
-			// OnUnPress while the record still exists.
+			// A release gives a click only when the press never became a drag; OnClick runs
+			// before OnUnPress while the record still exists.
 			if (touch.pressed)
 			{
-				OnClick(touch.pos);
+				if (touch.considerForClick)
+					OnClick(touch.pos);
 				OnUnPress(touch.pos);
 			}
 			touch.pressed = false;
