@@ -60,10 +60,10 @@ public class GIColliderCastCapsule : GIColliderCast
 			return false;
 		}
 
-		// Example: center 0, height 2 puts vBase 1 below vPos and vTop 1 above; height is not
-		// scaled and the ends are radius centers.
-		Vector3 vBase = vPos + m_collider.center + Vector3.up * -m_collider.height * 0.5f;
-		Vector3 vTop = vBase + Vector3.up * m_collider.height;
+		// Example: center 0, height 2, radius 0.5 puts vBase 0.5 below vPos and vTop 0.5 above;
+		// height is not scaled and the ends are the centers of the capsule's end spheres.
+		Vector3 vBase = vPos + m_collider.center + Vector3.up * -( m_collider.height * 0.5f - m_collider.radius );
+		Vector3 vTop = vBase + Vector3.up * ( m_collider.height - 2f * m_collider.radius );
 		return Physics.CapsuleCast( vBase, vTop, radius, vDir, out hit, fMaxDistance, nLayerMask );
 	}
 	
@@ -75,8 +75,8 @@ public class GIColliderCastCapsule : GIColliderCast
 	
 	public override RaycastHit[] CastAll( Vector3 vPos, Quaternion qRot, Vector3 vDir, float fMaxDistance, int nLayerMask )
 	{
-		Vector3 vBase = vPos + m_collider.center + Vector3.up * -m_collider.height * 0.5f;
-		Vector3 vTop = vBase + Vector3.up * m_collider.height;
+		Vector3 vBase = vPos + m_collider.center + Vector3.up * -( m_collider.height * 0.5f - m_collider.radius );
+		Vector3 vTop = vBase + Vector3.up * ( m_collider.height - 2f * m_collider.radius );
 
 		return Physics.CapsuleCastAll( vBase, vTop, radius, vDir, fMaxDistance, nLayerMask );
 	}
