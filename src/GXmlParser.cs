@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
@@ -82,11 +83,11 @@ public class GXmlParser
 				if(m_nSelTag != -1)
 				{
 					// When the closing tag belongs to the selected path's own level or above, the
-					// record is finished: the callback fires only if at least one value was
-					// gathered, then both tables are cleared.
+					// record is finished: the callback fires only if at least one value or
+					// attribute was gathered, then both tables are cleared.
 					if(m_listTags[m_nSelTag].Count > m_listDepth.Count - 1)
 					{
-						if(0 < m_hashValue.Count)
+						if(0 < m_hashValue.Count || 0 < m_hashAttribute.Count)
 						{
 							m_OnCallback(this);
 							m_hashValue.Clear();
@@ -114,9 +115,9 @@ public class GXmlParser
 			}
 			else
 			{
-				// The tag name ends at the first space or '>', so names followed by a tab or
+				// The tag name ends at the first space, '/' or '>', so names followed by a tab or
 				// newline include those characters.
-				int nAttrCheck = strXml.IndexOfAny(new char[]{' ','>'}, i);
+				int nAttrCheck = strXml.IndexOfAny(new char[]{' ','/','>'}, i);
 				if(nAttrCheck == -1)
 				{
 					break;
@@ -128,20 +129,37 @@ public class GXmlParser
 					if(0 < nAttrEnd-nAttrCheck)
 					{
 						string strTempAttr = _CopyString(ref strXml, nAttrCheck+1, nAttrEnd-(nAttrCheck+1));
-						// Attributes are split on '=' and ' ' and read as name/value pairs, so a
-						// quoted value with a space in it throws the pairs out of line. Each value
-						// loses its first and last characters, which are taken to be quotes.
-						string[] strTemps = strTempAttr.Split(new char[]{'=',' '});
-						for(int n=0; n<strTemps.Length/2; n++)
+						// Attributes are read as name="value" or name='value' pairs; a value keeps its
+						// spaces and loses its quotes.
+						foreach(Match match in Regex.Matches(strTempAttr, "([^\\s=/]+)\\s*=\\s*(\"[^\"]*\"|'[^']*')"))
 						{
 							// Attribute keys take the form "tag name", the same form the
 							// GetItem_A* readers build.
-							m_hashAttribute[m_listDepth[m_listDepth.Count-1] + " " + strTemps[n*2]] = strTemps[(n*2)+1].Substring(1, strTemps[(n*2)+1].Length-2);
+							string strQuoted = match.Groups[2].Value;
+							m_hashAttribute[m_listDepth[m_listDepth.Count-1] + " " + match.Groups[1].Value] = strQuoted.Substring(1, strQuoted.Length-2);
 						}
 						nAttrCheck = nAttrEnd;
 					}
 				}
 				i = nAttrCheck;
+
+				// A self-closing tag ends where it stands, as its closing tag would: a record at the
+				// selected path's level is handed on, and the depth entry is popped.
+				int nTagEnd = strXml.IndexOf('>', i);
+				if(0 < nTagEnd && strXml[nTagEnd-1] == '/')
+				{
+					if(m_nSelTag != -1 && m_listTags[m_nSelTag].Count > m_listDepth.Count - 1)
+					{
+						if(0 < m_hashValue.Count || 0 < m_hashAttribute.Count)
+						{
+							m_OnCallback(this);
+							m_hashValue.Clear();
+							m_hashAttribute.Clear();
+						}
+						m_nSelTag = -1;
+					}
+					m_listDepth.RemoveAt(m_listDepth.Count-1);
+				}
 			}
 		}
 	}
@@ -301,15 +319,12 @@ public class GXmlParser
 		return 0;
 	}
 	
-	/// <summary>
-	/// Despite its name, this reads the value through Int16Parse.
-	/// </summary>
 	protected int GetItem_AInt32(string strTag, string strItem)
 	{
 		string str = null;
 		if(m_hashAttribute.TryGetValue(strTag + " " + strItem, out str) == true)
 		{
-			return GValueParse.Int16Parse(str);
+			return GValueParse.IntParse(str);
 		}
 		return 0;
 	}

@@ -38,7 +38,7 @@ public class LibraryTests : IDisposable
 		public Items()
 		{
 			SetCallback(x => rows.Add(GetItem_AInt("item", "id") + "|" + GetItem_AStr("item", "name") + "|" + GetItem_Int("hp") + "|"
-				+ GetItem_Str("name") + "|" + GetItem_Float("speed") + "|" + GetItem_Int("v")));
+				+ GetItem_Str("name") + "|" + GetItem_Float("speed") + "|" + GetItem_Int("v") + "|" + GetItem_AInt32("item", "big")));
 		}
 	}
 
@@ -47,8 +47,11 @@ public class LibraryTests : IDisposable
 	{
 		Items xml = new Items();
 		xml.LoadString("<?xml version=\"1.0\"?>\n<root>\n <!-- items -->\n <item id=\"1\" name=\"a\"><hp>10</hp><name> Sword </name></item>\n"
-			+ " <item id=\"2\"><hp>-3</hp><speed>1.5</speed></item>\n <skip><hp>99</hp></skip>\n <other><v>7</v></other>\n</root>", "root/item;root/other");
-		Assert.Equal(new[] { "1|a|10|Sword|0|0", "2||-3||1.5|0", "0||0||0|7" }, xml.rows);
+			+ " <item id=\"2\"><hp>-3</hp><speed>1.5</speed></item>\n <skip><hp>99</hp></skip>\n"
+			// Records of attributes alone, self-closing or not; a value with a space, spaces between, an empty value.
+			+ " <item id=\"3\"  name='Big Sword' big=\"70000\"/>\n <item id=\"4\" name=\"\"></item>\n <item id=\"5\"><flag/><hp>5</hp></item>\n"
+			+ " <other><v>7</v></other>\n</root>", "root/item;root/other");
+		Assert.Equal(new[] { "1|a|10|Sword|0|0|0", "2||-3||1.5|0|0", "3|Big Sword|0||0|0|70000", "4||0||0|0|0", "5||5||0|0|0", "0||0||0|7|0" }, xml.rows);
 	}
 
 	[Fact]
@@ -590,5 +593,43 @@ public class LibraryTests : IDisposable
 		Assert.InRange(record.tweenAlpha.tweenFactor, 0.6f, 0.8f);
 		EngineLoop.Run(1);
 		Assert.False(record.isShow || record.gameObject.activeSelf);
+	}
+
+	class Clicks : GInput
+	{
+		public int clicks;
+		public override void OnClick(Vector3 pos) { clicks++; }
+	}
+
+	[Fact]
+	public void InputClicksOnATapButNotAtTheEndOfADrag()
+	{
+		Clicks input = new GameObject("input").AddComponent<Clicks>();
+		input.checkNGUIEvent = false;
+		EngineLoop.Swipe(new Vector2(100, 100), new Vector2(100, 200));
+		EngineLoop.Run(0.1f);
+		Assert.Equal(0, input.clicks);
+		EngineLoop.Tap(new Vector2(300, 100));
+		EngineLoop.Run(0.1f);
+		Assert.Equal(1, input.clicks);
+	}
+
+	[Fact]
+	public void CapsuleCastSweepsTheCapsuleBetweenItsEndSpheres()
+	{
+		GameObject box = new GameObject("box");
+		box.AddComponent<BoxCollider>().size = new Vector3(1, 0.4f, 1);
+		// The capsule (height 2, radius 0.5) reaches up to 1: a box from 1.1 up is passed over, one from 0.7 is hit.
+		box.transform.position = new Vector3(3, 1.3f, 0);
+		GameObject capsule = new GameObject("capsule") { layer = 2 };
+		capsule.AddComponent<CapsuleCollider>();
+		GIColliderCast cast = capsule.AddComponent<GColliderCast>().colliderCast;
+		RaycastHit hit;
+		Assert.False(cast.Cast(Vector3.right, out hit, 10, 1));
+		Assert.Empty(cast.CastAll(Vector3.right, 10, 1));
+		box.transform.position = new Vector3(3, 0.9f, 0);
+		Assert.True(cast.Cast(Vector3.right, out hit, 10, 1));
+		Assert.Equal(box, hit.collider.gameObject);
+		Assert.Single(cast.CastAll(Vector3.right, 10, 1));
 	}
 }
